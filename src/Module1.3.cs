@@ -12,34 +12,23 @@ internal partial class Module1
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public extern static unsafe void delete(void* param_0);
 
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public extern static unsafe int wxString_Cmp(wxString* param_0, wxString* param_1);
+	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl)]
+	public extern static unsafe void* @new(uint param_0);
 
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public extern static unsafe int wxString_Cmp(wxString* param_0, char* param_1);
+	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl)]
+	public extern static unsafe void* calloc(uint param_0, uint param_1);
+
+	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl)]
+	public extern static unsafe void* malloc(uint param_0);
+
+	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl)]
+	public extern static int iswcntrl([MarshalAs(UnmanagedType.U2)] char param_0);
 
 	[DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public extern static unsafe void free(void* param_0);
 
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public extern static unsafe void wxBaseArrayPtrVoid_RemoveAt(wxBaseArrayPtrVoid* This, uint index, uint count);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public extern static unsafe void wxTimer_Stop(wxTimer* This);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public extern static int wxNewEventType();
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public extern static unsafe void wxWindow_Thaw(wxWindow* This);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public extern static unsafe void wxDC_dtor(wxDC* This);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public extern static unsafe int wxBaseArrayPtrVoid_Index(wxBaseArrayPtrVoid* This, void* item, [MarshalAs(UnmanagedType.U1)] bool search_from_front);
-
+	[DllImport("libsqlite3.so.0", CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public extern static unsafe void sqlite3_free(void* param_0);
 
@@ -47,15 +36,19 @@ internal partial class Module1
 	[MethodImpl(MethodImplOptions.Unmanaged, MethodCodeType = MethodCodeType.IL), SuppressUnmanagedCodeSecurity]
 	public static extern double _difftime64(long _Time1, long _Time2);
 
+	[DllImport("libgobject-2.0.so.0", CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe long g_value_get_int64(_GValue* param_0);
 
+	[DllImport("libgobject-2.0.so.0", CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int g_type_check_value_holds(_GValue* param_0, uint param_1);
 
+	[DllImport("libgobject-2.0.so.0", CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe sbyte* g_value_get_string(_GValue* param_0);
 
+	[DllImport("libglib-2.0.so.0", CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* g_hash_table_lookup(_GHashTable* param_0, void* param_1);
 
@@ -835,3 +828,14 @@ internal partial class Module1
 		return (0L);
 	}
 }
+
+// GLib, SQLite and libgpod types: only pointers to them pass through the routines.
+internal struct _GHashTable { }
+internal struct _GValue { }
+internal struct sqlite3_vtab { }
+internal struct sqlite3_vtab_cursor { }
+internal struct sqlite3_index_info { }
+internal struct Mem { }
+internal struct _Itdb_Artwork { }
+internal struct _Itdb_Playlist { }
+internal struct _Itdb_Track { }

@@ -439,7 +439,7 @@ internal partial class Module1
 
     internal unsafe static wxString* cwt(wxString* pS, wxString* pStringSrc)
     {
-        cws((wxStringBase*)pS, (wxStringBase*)pStringSrc);
+        wxStringBase_ctor((wxStringBase*)pS, (wxStringBase*)pStringSrc);
         return pS;
     }
 
@@ -451,7 +451,7 @@ internal partial class Module1
 
     internal unsafe static void cwv(wxString* pS)
     {
-        eqg(pS, 0u);
+        StringTruncate(pS, 0u);
     }
 
     internal unsafe static char* cwx(wxString* pS)
@@ -511,7 +511,7 @@ internal partial class Module1
 
     internal unsafe static wxString* cwy(wxString* pStrDest, wxString* pStrSrc)
     {
-        eui((wxStringBase*)pStrDest, (wxStringBase*)pStrSrc);
+        StringAssign((wxStringBase*)pStrDest, (wxStringBase*)pStrSrc);
         return pStrDest;
     }
 
@@ -519,7 +519,7 @@ internal partial class Module1
     internal unsafe static bool cxc(wxString* s1, char* s2)
     {
         // True when the strings compare equal.
-        return eqk(s1, s2) == 0;
+        return wxString_Cmp(s1, s2) == 0;
     }
 
     internal unsafe static wxArrayString* cxe(wxArrayString* pArraySrc)
@@ -551,7 +551,7 @@ internal partial class Module1
 
     internal unsafe static void cxr(wxArrayPtrVoid* pArrayPtr)
     {
-        eqf((wxBaseArrayPtrVoid*)pArrayPtr);
+        BaseArrayPtrVoidDestruct((wxBaseArrayPtrVoid*)pArrayPtr);
     }
 
     internal unsafe static void cxw(wxwxGDIImageHandlerListNode* node)
@@ -807,7 +807,7 @@ internal partial class Module1
             byte* ptr = (byte*)iTunes + 40;
             do
             {
-                if (eqk((wxString*)(num * 4 + *(byte**)ptr), specStr) == 0)
+                if (wxString_Cmp((wxString*)(num * 4 + *(byte**)ptr), specStr) == 0)
                 {
                     return true;
                 }
@@ -903,7 +903,7 @@ internal partial class Module1
 
     internal unsafe static wxString* cxa(wxString* pStr, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U2)] char ch)
     {
-        return (wxString*)ewo((wxStringBase*)pStr, 1u, ch);
+        return (wxString*)StringBaseAppend((wxStringBase*)pStr, 1u, ch);
     }
 
     internal unsafe static void dfj(wxwxModuleListNode* node)
@@ -1111,17 +1111,17 @@ internal partial class Module1
         return false;
     }
 
-    internal unsafe static void dij(wxEvtHandler* handler, int winid, int eventType, global::a.ba func, wxObject* userData, wxEvtHandler* eventSink)
+    internal unsafe static void dij(wxEvtHandler* handler, int winid, int eventType, ObjectEventFunction func, wxObject* userData, wxEvtHandler* eventSink)
     {
         // Passes -1 as the last id, so the handler is bound to the single id winid, not a range.
-        dij(handler, winid, -1, eventType, func, userData, eventSink);
+        EvtHandlerConnect(handler, winid, -1, eventType, func, userData, eventSink);
     }
 
     [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
     internal unsafe static bool cxd(char* s1, wxString* s2)
     {
         // True when the strings differ.
-        return eqk(s2, s1) != 0;
+        return wxString_Cmp(s2, s1) != 0;
     }
 
     [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
