@@ -1,20 +1,34 @@
-using System;
-using System.Runtime.InteropServices;
+using static Module1;
 
-// Native test data in C runtime memory, and a wxString made from text.
+// Native test data in C runtime memory.
 internal static unsafe class Native
 {
-    internal static byte* Block(int size) => (byte*)Module1.calloc((uint)size, 1u);
+    internal static byte* Block(int size) => (byte*)calloc((uint)size, 1u);
 
-    internal static wxString* String(string text)
+    internal static wxString* Str(string text)
     {
         var s = (wxString*)Block(4);
-        fixed (char* p = text + "\0") Module1.cwt(s, '\0', 0u);
-        fixed (char* p = text) Module1.cxa(s, text.Length == 0 ? null : p);
+        cwt(s);
+        fixed (char* p = text) cwy(s, p);
         return s;
     }
 
-    internal static string Text(wxString* s) => new string(Module1.cwx(s));
+    internal static string Text(wxString* s) => new string(cwx(s));
 
-    internal static int Refs(wxString* s) => ((int*)Module1.cwx(s))[-3];
+    internal static int Refs(wxString* s) => ((int*)cwx(s))[-3];
+
+    internal static sbyte* Ansi(string text)
+    {
+        var p = (sbyte*)Block(text.Length + 1);
+        for (int i = 0; i < text.Length; i++) p[i] = (sbyte)text[i];
+        return p;
+    }
+
+    // A block of ints, each at its 4-byte slot.
+    internal static int* Ints(params int[] values)
+    {
+        var p = (int*)Block(values.Length * 4);
+        for (int i = 0; i < values.Length; i++) p[i] = values[i];
+        return p;
+    }
 }

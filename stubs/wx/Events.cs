@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 internal unsafe partial class Module1
 {
-    private static int lastEventType = 10000;
+    internal static int lastEventType = 10000;
 
     internal static readonly int wxEVT_LEFT_DOWN = wxNewEventType();
     internal static readonly int wxEVT_LEFT_UP = wxNewEventType();
@@ -28,7 +28,8 @@ internal unsafe partial class Module1
 
     internal static int wxNewEventType()
     {
-        return System.Threading.Interlocked.Increment(ref lastEventType);
+        // An id is never handed out twice: running out of ids fails.
+        return checked(++lastEventType);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
