@@ -85,11 +85,12 @@ internal unsafe partial class Module1
         lr = 1;
     }
 
-    // This module is loaded in the default domain only, and the C runtime it links is native.
+    // The module's managed state lives in each domain it is loaded in, so each needs its start-up;
+    // the C runtime it links is native, so native start-up is needed too.
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool cuy()
     {
-        return AppDomain.CurrentDomain.IsDefaultAppDomain();
+        return true;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
