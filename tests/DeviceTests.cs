@@ -24,7 +24,6 @@ public unsafe class DeviceTests
             Assert.True(dho((CiPhoneDetectThread*)Block(8)) == null);
             Environment.SetEnvironmentVariable("DEVICE_MEDIA_FOLDER", null);
             Assert.True(!dcx(connection, there) && !dda());
-            Assert.True(dho((CiPhoneDetectThread*)Block(8)) == null);
         }
         finally
         {

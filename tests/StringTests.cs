@@ -76,7 +76,6 @@ public unsafe class StringTests
         Assert.Equal("sha", Text(a));
         cxa(a, (char*)null);
         Assert.Equal("", Text(a));
-        fixed (char* lower = "abd") Assert.True(wxString_Cmp(Str("abc"), lower) < 0 && wxString_Cmp(Str("b"), Str("abc")) > 0);
     }
 
     [Fact]

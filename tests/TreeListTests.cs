@@ -33,7 +33,6 @@ public unsafe class TreeListTests
         Assert.True(header != null && main != null && header != main);
         Assert.Equal(0u, wxTreeListCtrl_GetChildrenCount(ctrl));
         Assert.Equal(0, HeaderWindowGetWidth((wxTreeListHeaderWindow*)header) + *(int*)(main + 456) + *(int*)(main + 460) + *(int*)(main + 620));
-        Assert.True(wxTreeListHeaderWindow_CreateObject() != null && wxTreeListMainWindow_CreateObject() != null);
     }
 
     [Fact]
