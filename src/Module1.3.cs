@@ -96,9 +96,8 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool get_selected_(wxTreeListItem* item)
 	{
-		// Bit 2 of the flags word counts as selected on its own; otherwise the int at offset 32
-		// decides.
-		return ((*(int*)((nint)item + 84) & 4) != 0) ? true : (*(int*)((nint)item + 32) != 0);
+		// Bit 1 of the flags word is the highlight that selection and tagging set.
+		return (*(int*)((nint)item + 84) >>> 1 & 1) != 0;
 	}
 
 	internal unsafe static void wxTreeListRenameTimer_Stop(wxTreeListRenameTimer* timer)
@@ -260,7 +259,7 @@ internal partial class Module1
 			return false;
 		}
 		wxTreeListItem* treeItem = (wxTreeListItem*)itemId;
-		return ((*(int*)((nint)treeItem + 84) & 4) != 0) ? true : (*(int*)((nint)treeItem + 32) != 0);
+		return (*(int*)((nint)treeItem + 84) >>> 1 & 1) != 0;
 	}
 
 	internal unsafe static void wxTreeListMainWindow_DoUnselectItem(wxTreeListMainWindow* window, [In][Out] wxTreeItemId* item)
@@ -269,22 +268,10 @@ internal partial class Module1
 		if (itemId != 0)
 		{
 			wxTreeListItem* treeItem = (wxTreeListItem*)itemId;
-			wxTreeListItem* parent = (wxTreeListItem*)(*(int*)((nint)treeItem + 40));
-			// The item stored at window offset 456 (the root) is never unselected or detached.
+			// The item stored at window offset 456 (the root) is never unselected.
 			if ((nint)treeItem != *(int*)((nint)window + 456))
 			{
 				wxTreeListMainWindow_DoUnselect(window, treeItem);
-				if (parent != null)
-				{
-					wxArrayTreeListItems* siblings = (wxArrayTreeListItems*)((nint)parent + 28);
-					// After unselecting, the item is also removed from its parent's child array
-					// when found; an index of -1 means it was not listed and nothing is removed.
-					int index = wxBaseArrayPtrVoid_Index((wxBaseArrayPtrVoid*)siblings, (void*)treeItem, false);
-					if (index != -1)
-					{
-						wxBaseArrayPtrVoid_RemoveAt((wxBaseArrayPtrVoid*)siblings, (uint)index, 1);
-					}
-				}
 			}
 		}
 	}

@@ -749,10 +749,11 @@ internal partial class Module1
             }
             while (*ptr != 0);
         }
-        // Allocates two bytes per UTF-16 unit plus a terminator, and calloc zero-fills the buffer.
-        // With an output limit of num2 - 1, the converted text always keeps a trailing zero.
-        // Example: 3 characters give 7 bytes, with at most 6 written.
-        int num2 = (int)((ptr - arKey) * 2 + 1);
+        // Allocates three bytes per UTF-16 unit (the most UTF-8 takes for one), the converted
+        // terminator and one more byte, and calloc zero-fills the buffer. With an output limit of
+        // num2 - 1, the converted text always keeps a trailing zero.
+        // Example: 3 characters give 11 bytes, with at most 10 written.
+        int num2 = (int)((ptr - arKey) * 3 + 2);
         global::System.UInt32 uiSize = (uint)num2;
         sbyte* ptr2 = (sbyte*)calloc(uiSize, 1u);
         if (ptr2 != null)

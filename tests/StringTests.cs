@@ -104,18 +104,6 @@ public unsafe class StringTests
         Assert.Equal(1, wxBaseArrayPtrVoid_Index((wxBaseArrayPtrVoid*)array, (void*)11, true));
         cxr(array);
 
-        byte* parent = Block(88), child = Block(88), window = Block(624);
-        byte* other1 = Block(88), other2 = Block(88);
-        foreach (byte* item in new[] { other1, child, other2 }) euz((wxBaseArrayPtrVoid*)(parent + 28), item, 1u);
-        *(byte**)(child + 40) = parent;
-        *(int*)(child + 84) = 4;
-        wxTreeListMainWindow_DoUnselectItem((wxTreeListMainWindow*)window, (wxTreeItemId*)&child);
-        Assert.Equal(0, *(int*)(child + 84));
-        Assert.Equal(2, *(int*)(parent + 32));
-        Assert.True(*ArrayTreeListItemsItem((wxArrayTreeListItems*)(parent + 28), 1u) == other2);
-        Assert.Equal(-1, wxBaseArrayPtrVoid_Index((wxBaseArrayPtrVoid*)(parent + 28), child, false));
-        ArrayTreeListItemsDestruct((wxArrayTreeListItems*)(parent + 28));
-
         var strings = (wxArrayString*)Block(16);
         *(int*)((byte*)strings + 12) = 1;
         cxe(strings);

@@ -36,10 +36,11 @@ public unsafe class TreeListTests
     }
 
     [Fact]
-    public void ItemsAreSelectedUnselectedAndDetached()
+    public void ItemsAreSelectedAndUnselectedInPlace()
     {
         wxTreeListItem* root = Item(null), a = Item(root), b = Item(root), c = Item(root);
         var ctrl = Ctrl(root);
+        Assert.False(wxTreeListMainWindow_IsSelected(Main(ctrl), (wxTreeItemId*)&root) || get_selected_(root));
         wxTreeListCtrl_DoSelectItem(ctrl, (wxTreeItemId*)&a);
         Assert.True(wxTreeListMainWindow_IsSelected(Main(ctrl), (wxTreeItemId*)&a) && get_selected_(a));
         Assert.True(*(wxTreeListItem**)((byte*)Main(ctrl) + 460) == a);
@@ -52,10 +53,10 @@ public unsafe class TreeListTests
 
         wxTreeListCtrl_UnselectItem(ctrl, (wxTreeItemId*)&c);
         Assert.False(get_selected_(c));
-        Assert.Equal(2u, wxTreeListCtrl_GetChildrenCount(ctrl));
+        Assert.Equal(3u, wxTreeListCtrl_GetChildrenCount(ctrl));
         wxTreeListCtrl_DoSelectItem(ctrl, (wxTreeItemId*)&root);
         wxTreeListCtrl_UnselectItem(ctrl, (wxTreeItemId*)&root);
-        Assert.True(Flags(root) == 4 && *(int*)((byte*)root + 40) == 0);
+        Assert.True(Flags(root) == 2 && *(int*)((byte*)root + 40) == 0);
 
         wxTreeListCtrl_SelectItemRange(ctrl, (wxTreeItemId*)&a, (wxTreeItemId*)&b, true);
         Assert.True(Flags(a) == 2 && Flags(b) == 2 && Flags(root) == 0);

@@ -175,15 +175,6 @@ internal unsafe partial class Module1
         return -1;
     }
 
-    internal static void wxBaseArrayPtrVoid_RemoveAt(wxBaseArrayPtrVoid* array, uint index, uint count)
-    {
-        int* fields = (int*)array;
-        void** items = (void**)fields[2];
-        uint after = (uint)fields[1] - index - count;
-        Buffer.MemoryCopy(items + index + count, items + index, after * 4, after * 4);
-        fields[1] -= (int)count;
-    }
-
     internal static void eoo(wxArrayString* array, [MarshalAs(UnmanagedType.U1)] bool autoSort)
     {
         eqe((wxBaseArrayPtrVoid*)array);

@@ -1,5 +1,5 @@
 // Stand-in for the wxWidgets tree list control's non-inline part. Item {+24 texts, +28 children
-// array, +40 parent, +84 flags: bit 0 collapsed, bit 1 tagged, bit 2 selected}; main window {+456
+// array, +40 parent, +84 flags: bit 0 collapsed, bit 1 selected (highlighted)}; main window {+456
 // root, +460 current}; control {+336 header window, +340 main window}. There is no GUI host: what
 // would be asked of it (repaints, scroll bars) is recorded in GuiHostRequests.
 using System.Collections.Generic;
@@ -59,13 +59,13 @@ internal unsafe partial class Module1
 
     internal static void wxTreeListMainWindow_DoUnselect(wxTreeListMainWindow* window, wxTreeListItem* item)
     {
-        *(int*)((byte*)item + 84) &= ~4;
+        *(int*)((byte*)item + 84) &= ~2;
         wxTreeListMainWindow_RefreshLine(window, item);
     }
 
     private static void SelectTreeItem(wxTreeListMainWindow* window, wxTreeListItem* item)
     {
-        *(int*)((byte*)item + 84) |= 4;
+        *(int*)((byte*)item + 84) |= 2;
         wxTreeListMainWindow_RefreshLine(window, item);
     }
 
@@ -77,7 +77,7 @@ internal unsafe partial class Module1
 
     private static void UnselectSubtree(wxTreeListMainWindow* window, wxTreeListItem* item)
     {
-        if ((*(int*)((byte*)item + 84) & 4) != 0)
+        if ((*(int*)((byte*)item + 84) & 2) != 0)
         {
             wxTreeListMainWindow_DoUnselect(window, item);
         }
