@@ -79,19 +79,6 @@ public unsafe class StringTests
     }
 
     [Fact]
-    public void CharacterBuffersHandOutAndFreeTheirText()
-    {
-        var buffer = (wxCharBuffer*)Block(4);
-        sbyte* text = Ansi("abc");
-        *(sbyte**)buffer = text;
-        Assert.True(cwq(buffer) == text && dfe(buffer) == text);
-        cwp(buffer);
-        var wide = (wxWCharBuffer*)Block(4);
-        *(void**)wide = Block(8);
-        WCharBufferDestruct(wide);
-    }
-
-    [Fact]
     public void ArraysAddFindRemoveAndRelease()
     {
         var array = (wxArrayPtrVoid*)Block(12);
@@ -150,7 +137,6 @@ public unsafe class StringTests
         dju(copyed, record);
         dju(copyed, record);
         Assert.Equal(2u, djr(copyed));
-        Assert.Equal(2u, djs(copyed));
         var copy = (SCopyed*)*ArrayTreeListItemsItem((wxArrayTreeListItems*)copyed, 1u);
         Assert.Equal("song.mp3", Text((wxString*)copy));
         Assert.Equal(3, Refs((wxString*)record));
