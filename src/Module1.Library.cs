@@ -37,7 +37,7 @@ internal unsafe partial class Module1
 
     internal static int AppOnExit(iCopyBotApp* app)
     {
-        iCopyBotFrame* frame = dji(app);
+        iCopyBotFrame* frame = AppGetMainFrame(app);
         int list = *(int*)((byte*)frame + 504);
         ItemListDestruct((C_ItemList*)list);
         free(*(void**)(list + 8));
@@ -59,7 +59,7 @@ internal unsafe partial class Module1
 
     internal static int ListGetItemCount(int list)
     {
-        return dby((C_ItemList*)list);
+        return ItemListGetCount((C_ItemList*)list);
     }
 
     internal static int ListGetSelectedCount(int list)
@@ -95,7 +95,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool CVOWListCtrl_IsItemSelected(CVOWListCtrl* listCtrl, int* row)
     {
-        return dix(ListRow((int)listCtrl, *row));
+        return ItemBaseIsChecked(ListRow((int)listCtrl, *row));
     }
 
     internal static void CVOWListCtrl_SelectItem(CVOWListCtrl* listCtrl, int row, [MarshalAs(UnmanagedType.U1)] bool select)
@@ -110,7 +110,7 @@ internal unsafe partial class Module1
         for (int row = 0; row < ListGetItemCount(list); row++)
         {
             ItemBase* item = ListRow(list, row);
-            if (*((byte*)item + 4) != 0 && dix(item))
+            if (*((byte*)item + 4) != 0 && ItemBaseIsChecked(item))
             {
                 g_checkedSize += (uint)*(int*)item;
                 g_checkedSongs++;
@@ -120,7 +120,7 @@ internal unsafe partial class Module1
 
     internal static void PhotoDestruct(Photo* photo)
     {
-        cxb((wxString*)((byte*)photo + 8));
+        StringDestruct((wxString*)((byte*)photo + 8));
     }
 
     internal static void ListBase_ctor(ListBase* list)
@@ -130,24 +130,24 @@ internal unsafe partial class Module1
         *((byte*)list + 36) = 0;
     }
 
-    internal static void dha(CiTunesXml* xml)
+    internal static void iTunesDestruct(CiTunesXml* xml)
     {
         wxString* specs = *(wxString**)((byte*)xml + 40);
         for (uint i = 0; i < *(uint*)((byte*)xml + 36); i++)
         {
-            cxb(specs + i);
+            StringDestruct(specs + i);
         }
         free(specs);
     }
 
     // The copies are held by pointer, each sharing the record's string.
-    internal static void dkb(CCopyed* copyed, SCopyed* item, uint n)
+    internal static void CopyedAdd(CCopyed* copyed, SCopyed* item, uint n)
     {
         for (uint i = 0; i < n; i++)
         {
             SCopyed* copy = (SCopyed*)malloc(4u);
             wxStringBase_ctor((wxStringBase*)copy, (wxStringBase*)item);
-            euz((wxBaseArrayPtrVoid*)copyed, copy, 1u);
+            BaseArrayPtrVoidAdd((wxBaseArrayPtrVoid*)copyed, copy, 1u);
         }
     }
 
@@ -156,18 +156,18 @@ internal unsafe partial class Module1
         // The fragment holds no option field for the form to apply.
     }
 
-    internal static void dgz(CiTunesXml* xml)
+    internal static void iTunesXmlDestructBody(CiTunesXml* xml)
     {
         // The fragment holds no field of the XML reader's own to release.
     }
 
-    internal static int dcn(CAmdConnection* connection, wxString* file)
+    internal static int AmdConnectionFileInfoOpen(CAmdConnection* connection, wxString* file)
     {
-        return AFCFileInfoOpen(new string(cwx(file)));
+        return AFCFileInfoOpen(new string(StringCStr(file)));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool dda()
+    internal static bool IsDeviceConnected()
     {
         return AMDeviceIsConnected() != 0;
     }

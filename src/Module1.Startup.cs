@@ -25,22 +25,22 @@ internal unsafe partial class Module1
     internal static uint __native_dllmain_reason = uint.MaxValue;
     internal static uint __native_vcclrit_reason = uint.MaxValue;
     internal static __enative_startup_state __native_startup_state;
-    internal static bool lz;
-    internal static bool mb;
-    internal static bool mf;
-    internal static int lr;
-    internal static int lh;
+    internal static bool domainInitialized;
+    internal static bool nativeInitialized;
+    internal static bool nativeRuntimeStarted;
+    internal static int uninitializerRegistered;
+    internal static int unloadHandled;
     internal static bool lm;
     internal static int lu;
     internal static int lp;
     internal static int lx;
     internal static int lk;
-    internal static long mc;
-    internal static int mm;
-    internal static int mn;
-    internal static void* mk;
-    internal static void* ml;
-    internal static uint mj;
+    internal static long moduleUsers;
+    internal static int exitLockHandle;
+    internal static int exitLockUsers;
+    internal static void* __onexitbegin_m;
+    internal static void* __onexitend_m;
+    internal static uint __exit_list_size;
     internal static void* __onexitbegin_app_domain;
     internal static void* __onexitend_app_domain;
     internal static uint __exit_list_size_app_domain;
@@ -48,29 +48,29 @@ internal unsafe partial class Module1
     [System.Runtime.CompilerServices.ModuleInitializer]
     internal static void ModuleStart()
     {
-        b.LanguageSupport languageSupport;
-        cvw(&languageSupport);
+        CrtImplementationDetails.LanguageSupport languageSupport;
+        LanguageSupportConstruct(&languageSupport);
         try
         {
-            cvv(&languageSupport);
+            LanguageSupportInitialize(&languageSupport);
         }
         finally
         {
-            cvx(&languageSupport);
+            LanguageSupportDestruct(&languageSupport);
         }
     }
 
-    internal static void cvp(b.LanguageSupport* pLangSupport)
+    internal static void LanguageSupportInitializeCore(CrtImplementationDetails.LanguageSupport* pLangSupport)
     {
-        if (cva())
+        if (NeedsInitialization())
         {
-            cvk(pLangSupport);
+            LanguageSupportInitializeDefaultDomain(pLangSupport);
         }
-        cwa((f*)pLangSupport, "The C++ module failed to load during process initialization.\n");
+        StringHandleAssign((StringHandle*)pLangSupport, "The C++ module failed to load during process initialization.\n");
         _initatexit_m();
         _initatexit_app_domain();
-        cwa((f*)pLangSupport, "The C++ module failed to load during appdomain initialization.\n");
-        cvc(); cvd(); cve(); cvf(); cvg(); cvh(); cvi();
+        StringHandleAssign((StringHandle*)pLangSupport, "The C++ module failed to load during appdomain initialization.\n");
+        InitUninitializerRegistered(); InitUnloadHandled(); cve(); cvf(); cvg(); cvh(); cvi();
         djl(); djm(); djn(); djo(); djp();
         InitPlaylistEventType1(); InitPlaylistEventType2(); InitPlaylistEventType3(); InitPlaylistEventType4(); InitPlaylistEventType5();
         InitGuiEventType1(); InitGuiEventType2(); InitGuiEventType3(); InitGuiEventType4(); InitGuiEventType5();
@@ -80,113 +80,113 @@ internal unsafe partial class Module1
         Init_EVT_TREE_LIST_SELECTION_CHANGED(); Init_EVT_TREE_LIST_ITEM_CHECKED();
         dbz();
         RegisterAtExitCleanup();
-        lz = true;
-        cvo(pLangSupport);
-        lr = 1;
+        domainInitialized = true;
+        LanguageSupportInitializeUninitializer(pLangSupport);
+        uninitializerRegistered = 1;
     }
 
     // The module's managed state lives in each domain it is loaded in, so each needs its start-up;
     // the C runtime it links is native, so native start-up is needed too.
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cuy()
+    internal static bool HasPerDomainStartup()
     {
         return true;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool cuz()
+    internal static bool HasNativeStartup()
     {
         return true;
     }
 
     // Native start-up, run for the default domain.
-    internal static void cvb()
+    internal static void InitializeNative()
     {
         if (__native_startup_state == __enative_startup_state.__uninitialized)
         {
             __native_startup_state = __enative_startup_state.__initializing;
-            mf = true;
+            nativeRuntimeStarted = true;
             __native_startup_state = __enative_startup_state.__initialized;
         }
-        mb = true;
+        nativeInitialized = true;
     }
 
-    internal static void eod(EventHandler handler)
+    internal static void RegisterUnloadHandler(EventHandler handler)
     {
         AppDomain.CurrentDomain.DomainUnload += handler;
         AppDomain.CurrentDomain.ProcessExit += handler;
     }
 
-    internal static void cvs()
+    internal static void UninitializeDefaultDomain()
     {
-        cvr(null);
+        TearDownDefaultDomain(null);
     }
 
-    internal static void eoa(string message, Exception innerException)
+    internal static void ThrowModuleLoadException(string message, Exception innerException)
     {
         throw new ModuleLoadException(message, innerException);
     }
 
-    internal static void eoc(Exception innerException, Exception nestedException)
+    internal static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException)
     {
         throw new ModuleLoadException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException) { NestedException = nestedException };
     }
 
-    internal static void cwe(object value)
+    internal static void ExitLockSet(object value)
     {
-        mm = (int)GCHandle.ToIntPtr(GCHandle.Alloc(value));
+        exitLockHandle = (int)GCHandle.ToIntPtr(GCHandle.Alloc(value));
     }
 
-    internal static object cwf()
+    internal static object ExitLockGet()
     {
-        return mm != 0 ? GCHandle.FromIntPtr(new IntPtr(mm)).Target : null;
+        return exitLockHandle != 0 ? GCHandle.FromIntPtr(new IntPtr(exitLockHandle)).Target : null;
     }
 
-    internal static void cwg()
+    internal static void ExitLockFree()
     {
-        if (mm != 0)
+        if (exitLockHandle != 0)
         {
-            GCHandle.FromIntPtr(new IntPtr(mm)).Free();
-            mm = 0;
+            GCHandle.FromIntPtr(new IntPtr(exitLockHandle)).Free();
+            exitLockHandle = 0;
         }
     }
 
     internal static int _atexit_m(delegate*<void> func)
     {
-        bool locked = cwj();
+        bool locked = ExitLockEnter();
         try
         {
-            if (mk == null)
+            if (__onexitbegin_m == null)
             {
                 return -1;
             }
-            void** begin = (void**)_decode_pointer(mk);
-            void** end = (void**)_decode_pointer(ml);
+            void** begin = (void**)_decode_pointer(__onexitbegin_m);
+            void** end = (void**)_decode_pointer(__onexitend_m);
             uint count = (uint)(end - begin);
-            if (count == mj)
+            if (count == __exit_list_size)
             {
-                begin = (void**)Marshal.ReAllocHGlobal((IntPtr)begin, (IntPtr)(mj * 2 * sizeof(void*)));
+                begin = (void**)Marshal.ReAllocHGlobal((IntPtr)begin, (IntPtr)(__exit_list_size * 2 * sizeof(void*)));
                 end = begin + count;
-                mj *= 2;
-                mk = _encode_pointer(begin);
+                __exit_list_size *= 2;
+                __onexitbegin_m = _encode_pointer(begin);
             }
             *end = _encode_pointer(func);
-            ml = _encode_pointer(end + 1);
+            __onexitend_m = _encode_pointer(end + 1);
             return 0;
         }
         finally
         {
             if (locked)
             {
-                cwk();
+                ExitLockLeave();
             }
         }
     }
 
     internal static void _exit_callback()
     {
-        RunExitList(ref mk, ref ml);
-        cwm();
+        RunExitList(ref __onexitbegin_m, ref __onexitend_m);
+        ExitLockRelease();
     }
 
     internal static void _app_exit_callback()

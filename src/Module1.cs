@@ -5,7 +5,7 @@ internal partial class Module1
     /// reason is 0 or 1. Only in that case is false returned.
     /// </summary>
     [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool cuw()
+    internal static bool IsSafeForManagedCode()
     {
         byte flag;
         byte flag2;
@@ -40,32 +40,32 @@ internal partial class Module1
         return true;
     }
 
-    internal unsafe static int cux(void* pVoid)
+    internal unsafe static int DoNothing(void* pVoid)
     {
         global::System.GC.KeepAlive(2147483647);
         return 0;
     }
 
     [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool cva()
+    internal static bool NeedsInitialization()
     {
-        // True if the first condition holds and lz is not yet set, or if the second holds, mb is
-        // not set and native start-up is still at state 0.
-        if (cuy() && !(lz) || cuz() && !(mb) && __native_startup_state == 0)
+        // True if the first condition holds and domainInitialized is not yet set, or if the second
+        // holds, nativeInitialized is not set and native start-up is still at state 0.
+        if (HasPerDomainStartup() && !(domainInitialized) || HasNativeStartup() && !(nativeInitialized) && __native_startup_state == 0)
         {
             return true;
         }
         return false;
     }
 
-    internal static void cvc()
+    internal static void InitUninitializerRegistered()
     {
-        lr = 0;
+        uninitializerRegistered = 0;
     }
 
-    internal static void cvd()
+    internal static void InitUnloadHandled()
     {
-        lh = 0;
+        unloadHandled = 0;
     }
 
     internal static void cve()
@@ -93,155 +93,156 @@ internal partial class Module1
         lk = 0;
     }
 
-    internal unsafe static void cvk(global::b.LanguageSupport* pLangSupport)
+    internal unsafe static void LanguageSupportInitializeDefaultDomain(global::CrtImplementationDetails.LanguageSupport* pLangSupport)
     {
-        cwa((f*)pLangSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        cvb();
+        StringHandleAssign((StringHandle*)pLangSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        InitializeNative();
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal unsafe static void cvo(global::b.LanguageSupport* pLangSupport)
+    internal unsafe static void LanguageSupportInitializeUninitializer(global::CrtImplementationDetails.LanguageSupport* pLangSupport)
     {
-        cwa((f*)pLangSupport, "The C++ module failed to load during registration for the unload events.\n");
-        eod(cvt);
+        StringHandleAssign((StringHandle*)pLangSupport, "The C++ module failed to load during registration for the unload events.\n");
+        RegisterUnloadHandler(DomainUnload);
     }
 
-    internal static void cvq()
+    internal static void UninitializeAppDomain()
     {
         _app_exit_callback();
     }
 
     /// <summary>
-    /// Runs the exit callbacks and clears lz. Native CRT teardown (_cexit) only happens when mf is
-    /// set, and mf is then cleared, so a second call does not tear down again. The start-up state
-    /// is reset so a later load can initialize again.
+    /// Runs the exit callbacks and clears domainInitialized. Native CRT teardown (_cexit) only
+    /// happens when nativeRuntimeStarted is set, and nativeRuntimeStarted is then cleared, so a
+    /// second call does not tear down again. The start-up state is reset so a later load can
+    /// initialize again.
     /// </summary>
-    internal unsafe static int cvr(void* pVoid)
+    internal unsafe static int TearDownDefaultDomain(void* pVoid)
     {
         _exit_callback();
-        lz = false;
-        if (mf)
+        domainInitialized = false;
+        if (nativeRuntimeStarted)
         {
             _cexit();
             __native_startup_state = __enative_startup_state.__uninitialized;
-            mf = false;
+            nativeRuntimeStarted = false;
         }
-        mb = false;
+        nativeInitialized = false;
         return 0;
     }
 
     [global::System.Runtime.ConstrainedExecution.PrePrepareMethodAttribute]
     [global::System.Runtime.ConstrainedExecution.ReliabilityContractAttribute(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal static void cvt(object source, global::System.EventArgs arguments)
+    internal static void DomainUnload(object source, global::System.EventArgs arguments)
     {
-        // Interlocked.Exchange on lh lets only the first caller proceed, even if the unload event
-        // fires more than once. The counter mc is decremented, and cvs runs only for the last
-        // user, when mc reaches 0.
-        if (lr != 0 && global::System.Threading.Interlocked.Exchange(ref lh, 1) == 0)
+        // Interlocked.Exchange on unloadHandled lets only the first caller proceed, even if the
+        // unload event fires more than once. The counter moduleUsers is decremented, and
+        // UninitializeDefaultDomain runs only for the last user, when moduleUsers reaches 0.
+        if (uninitializerRegistered != 0 && global::System.Threading.Interlocked.Exchange(ref unloadHandled, 1) == 0)
         {
-            global::System.Threading.Interlocked.Read(ref mc);
-            global::System.Threading.Interlocked.Decrement(ref mc);
-            bool flag = global::System.Threading.Interlocked.Read(ref mc) == 0L;
+            global::System.Threading.Interlocked.Read(ref moduleUsers);
+            global::System.Threading.Interlocked.Decrement(ref moduleUsers);
+            bool flag = global::System.Threading.Interlocked.Read(ref moduleUsers) == 0L;
             _app_exit_callback();
             if (flag)
             {
-                cvs();
+                UninitializeDefaultDomain();
             }
         }
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
     [global::System.Runtime.ConstrainedExecution.ReliabilityContractAttribute(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal unsafe static void cvu(global::b.LanguageSupport* pLangSupport, global::System.Exception innerException)
+    internal unsafe static void LanguageSupportCleanup(global::CrtImplementationDetails.LanguageSupport* pLangSupport, global::System.Exception innerException)
     {
         try
         {
-            // Failure path: the count taken in cvv is dropped here. If that was the last one, cvs
-            // runs. Any exception during cleanup is passed to eoc together with the original
-            // exception.
-            global::System.Threading.Interlocked.Read(ref mc);
-            global::System.Threading.Interlocked.Decrement(ref mc);
-            bool flag = global::System.Threading.Interlocked.Read(ref mc) == 0L;
-            cvq();
+            // Failure path: the count taken in LanguageSupportInitialize is dropped here. If that
+            // was the last one, UninitializeDefaultDomain runs. Any exception during cleanup is
+            // passed to ThrowNestedModuleLoadException together with the original exception.
+            global::System.Threading.Interlocked.Read(ref moduleUsers);
+            global::System.Threading.Interlocked.Decrement(ref moduleUsers);
+            bool flag = global::System.Threading.Interlocked.Read(ref moduleUsers) == 0L;
+            UninitializeAppDomain();
             if (flag)
             {
-                cvs();
+                UninitializeDefaultDomain();
             }
         }
         catch (global::System.Exception ex)
         {
-            eoc(innerException, ex);
+            ThrowNestedModuleLoadException(innerException, ex);
         }
         catch
         {
-            eoc(innerException, null);
+            ThrowNestedModuleLoadException(innerException, null);
         }
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
     [global::System.Runtime.ConstrainedExecution.ReliabilityContractAttribute(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal unsafe static void cvv(global::b.LanguageSupport* pLangSupport)
+    internal unsafe static void LanguageSupportInitialize(global::CrtImplementationDetails.LanguageSupport* pLangSupport)
     {
-        // flag records whether mc was incremented, so that on failure cvu undoes only an increment
-        // that really happened.
+        // flag records whether moduleUsers was incremented, so that on failure
+        // LanguageSupportCleanup undoes only an increment that really happened.
         bool flag = false;
         global::System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
             // Stores the message text first, so that any failure from here on reports it.
-            cwa((f*)pLangSupport, "The C++ module failed to load.\n");
+            StringHandleAssign((StringHandle*)pLangSupport, "The C++ module failed to load.\n");
             global::System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
             }
             finally
             {
-                global::System.Threading.Interlocked.Increment(ref mc);
-                global::System.Threading.Interlocked.Read(ref mc);
+                global::System.Threading.Interlocked.Increment(ref moduleUsers);
+                global::System.Threading.Interlocked.Read(ref moduleUsers);
                 flag = true;
             }
-            cvp(pLangSupport);
+            LanguageSupportInitializeCore(pLangSupport);
         }
         catch (global::System.Exception innerException)
         {
             if (flag)
             {
-                cvu(pLangSupport, innerException);
+                LanguageSupportCleanup(pLangSupport, innerException);
             }
-            // After cleanup, the failure is reported with the message last stored through cwa,
-            // which is the text of the step that failed.
-            eoa(cwb((f*)pLangSupport), innerException);
+            // After cleanup, the failure is reported with the message last stored through
+            // StringHandleAssign, which is the text of the step that failed.
+            ThrowModuleLoadException(StringHandleGet((StringHandle*)pLangSupport), innerException);
         }
         catch
         {
             if (flag)
             {
-                cvu(pLangSupport, null);
+                LanguageSupportCleanup(pLangSupport, null);
             }
-            eoa(cwb((f*)pLangSupport), null);
+            ThrowModuleLoadException(StringHandleGet((StringHandle*)pLangSupport), null);
         }
     }
 
-    internal unsafe static global::b.LanguageSupport* cvw(global::b.LanguageSupport* pLangSupport)
+    internal unsafe static global::CrtImplementationDetails.LanguageSupport* LanguageSupportConstruct(global::CrtImplementationDetails.LanguageSupport* pLangSupport)
     {
-        cvy((f*)pLangSupport);
+        StringHandleConstruct((StringHandle*)pLangSupport);
         return pLangSupport;
     }
 
-    internal unsafe static void cvx(global::b.LanguageSupport* pLangSupport)
+    internal unsafe static void LanguageSupportDestruct(global::CrtImplementationDetails.LanguageSupport* pLangSupport)
     {
-        cvz((f*)pLangSupport);
+        StringHandleDestruct((StringHandle*)pLangSupport);
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal unsafe static f* cvy(f* handle)
+    internal unsafe static StringHandle* StringHandleConstruct(StringHandle* handle)
     {
         *(int*)handle = (int)(global::System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc(null);
         return handle;
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal unsafe static void cvz(f* handle)
+    internal unsafe static void StringHandleDestruct(StringHandle* handle)
     {
         global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle);
         gCHandle.Free();
@@ -249,7 +250,7 @@ internal partial class Module1
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal unsafe static f* cwa(f* handle, string text)
+    internal unsafe static StringHandle* StringHandleAssign(StringHandle* handle, string text)
     {
         // Replaces the target of the existing handle; no new handle is allocated.
         global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle);
@@ -257,26 +258,26 @@ internal partial class Module1
         return handle;
     }
 
-    internal unsafe static string cwb(f* handle)
+    internal unsafe static string StringHandleGet(StringHandle* handle)
     {
         return (string)((global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle)).Target;
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal unsafe static global::System.ValueType cwd()
+    internal unsafe static global::System.ValueType ExitLockHandle()
     {
-        if (mm != null)
+        if (exitLockHandle != null)
         {
-            return global::System.Runtime.InteropServices.GCHandle.FromIntPtr(new global::System.IntPtr(mm)) as global::System.ValueType;
+            return global::System.Runtime.InteropServices.GCHandle.FromIntPtr(new global::System.IntPtr(exitLockHandle)) as global::System.ValueType;
         }
         return null;
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
     [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool cwh()
+    internal static bool ExitLockExists()
     {
-        if (cwf() != null)
+        if (ExitLockGet() != null)
         {
             return true;
         }
@@ -284,31 +285,31 @@ internal partial class Module1
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal unsafe static void cwi()
+    internal unsafe static void ExitLockAddRef()
     {
         // On the first use there is no lock object yet, so one is created and the use count is
-        // reset. Every call then increments mn, and cwm frees the lock via cwg when the count
-        // returns to 0.
-        if (!(cwh() as bool? ?? false))
+        // reset. Every call then increments exitLockUsers, and ExitLockRelease frees the lock via
+        // ExitLockFree when the count returns to 0.
+        if (!(ExitLockExists() as bool? ?? false))
         {
             object syncRoot = new object();
-            mm = 0;
-            cwe(syncRoot);
-            mn = 0;
+            exitLockHandle = 0;
+            ExitLockSet(syncRoot);
+            exitLockUsers = 0;
         }
-        mn += 1;
+        exitLockUsers += 1;
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
     [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool cwj()
+    internal static bool ExitLockEnter()
     {
         bool result = false;
-        if (cwh() as bool? ?? false)
+        if (ExitLockExists() as bool? ?? false)
         {
             // Enters the lock only when it exists. The return value tells the caller whether a
-            // matching cwk is needed.
-            global::System.Threading.Monitor.Enter(cwf());
+            // matching ExitLockLeave is needed.
+            global::System.Threading.Monitor.Enter(ExitLockGet());
             result = true;
         }
         return result;
@@ -316,12 +317,12 @@ internal partial class Module1
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
     [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool cwk()
+    internal static bool ExitLockLeave()
     {
         bool result = false;
-        if (cwh() as bool? ?? false)
+        if (ExitLockExists() as bool? ?? false)
         {
-            global::System.Threading.Monitor.Exit(cwf());
+            global::System.Threading.Monitor.Exit(ExitLockGet());
             result = true;
         }
         return result;
@@ -329,19 +330,19 @@ internal partial class Module1
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
     [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool cwl()
+    internal static bool ExitLockAlloc()
     {
-        cwi();
-        return cwh() as bool? ?? false;
+        ExitLockAddRef();
+        return ExitLockExists() as bool? ?? false;
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal static void cwm()
+    internal static void ExitLockRelease()
     {
-        mn -= 1;
-        if (mn == 0)
+        exitLockUsers -= 1;
+        if (exitLockUsers == 0)
         {
-            cwg();
+            ExitLockFree();
         }
     }
 
@@ -351,15 +352,15 @@ internal partial class Module1
         bool flag = true;
         int result = 0;
         // Returns 0 without allocating if the lock could not be set up.
-        if (cwl() == flag)
+        if (ExitLockAlloc() == flag)
         {
-            // 128 bytes hold 32 four-byte entries, which is the capacity set in mj. The begin and
-            // end pointers start equal, meaning the exit list is empty; the stored pointers are
-            // encoded.
+            // 128 bytes hold 32 four-byte entries, which is the capacity set in __exit_list_size.
+            // The begin and end pointers start equal, meaning the exit list is empty; the stored
+            // pointers are encoded.
             global::System.IntPtr intPtr = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-            mk = (delegate*<void>*)_encode_pointer((void*)intPtr);
-            ml = mk;
-            mj = 32u;
+            __onexitbegin_m = (delegate*<void>*)_encode_pointer((void*)intPtr);
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32u;
             result = 1;
         }
         return result;
@@ -369,7 +370,7 @@ internal partial class Module1
     internal unsafe static int _initatexit_app_domain()
     {
         bool flag = true;
-        if (cwl() == flag)
+        if (ExitLockAlloc() == flag)
         {
             global::System.IntPtr intPtr = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
             __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer((void*)intPtr);
@@ -381,17 +382,17 @@ internal partial class Module1
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal static global::System.ModuleHandle cwn()
+    internal static global::System.ModuleHandle ThisModuleHandle()
     {
-        return typeof(global::b.ThisModule).Module.ModuleHandle;
+        return typeof(global::CrtImplementationDetails.ThisModule).Module.ModuleHandle;
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal unsafe static delegate*<void*> cwo(delegate*<void*> methodToken)
+    internal unsafe static delegate*<void*> ResolveMethod(delegate*<void*> methodToken)
     {
         // The argument is a method metadata token, not a callable address; it is resolved in this
         // module to the real function pointer.
-        global::System.IntPtr functionPointer = cwn().ResolveMethodHandle((int)methodToken).GetFunctionPointer();
+        global::System.IntPtr functionPointer = ThisModuleHandle().ResolveMethodHandle((int)methodToken).GetFunctionPointer();
         return (delegate*<void*>)functionPointer.ToPointer();
     }
 
@@ -421,50 +422,50 @@ internal partial class Module1
         return result;
     }
 
-    internal unsafe static void cwp(wxCharBuffer* pC)
+    internal unsafe static void CharBufferDestruct(wxCharBuffer* pC)
     {
         free(*(void**)pC);
     }
 
-    internal unsafe static sbyte* cwq(wxCharBuffer* pC)
+    internal unsafe static sbyte* CharBufferData(wxCharBuffer* pC)
     {
         return *(sbyte**)pC;
     }
 
-    internal unsafe static wxString* cwt(wxString* pS)
+    internal unsafe static wxString* StringConstruct(wxString* pS)
     {
         *(char**)pS = wxEmptyString;
         return pS;
     }
 
-    internal unsafe static wxString* cwt(wxString* pS, wxString* pStringSrc)
+    internal unsafe static wxString* StringConstruct(wxString* pS, wxString* pStringSrc)
     {
         wxStringBase_ctor((wxStringBase*)pS, (wxStringBase*)pStringSrc);
         return pS;
     }
 
-    internal unsafe static wxString* cwt(wxString* pS, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U2)] char ch, global::System.UInt32 nRepeat)
+    internal unsafe static wxString* StringConstruct(wxString* pS, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U2)] char ch, global::System.UInt32 nRepeat)
     {
-        cws((wxStringBase*)pS, nRepeat, ch);
+        StringBaseConstruct((wxStringBase*)pS, nRepeat, ch);
         return pS;
     }
 
-    internal unsafe static void cwv(wxString* pS)
+    internal unsafe static void StringEmpty(wxString* pS)
     {
         StringTruncate(pS, 0u);
     }
 
-    internal unsafe static char* cwx(wxString* pS)
+    internal unsafe static char* StringCStr(wxString* pS)
     {
         return *(char**)pS;
     }
 
-    internal unsafe static wxString* cwy(wxString* pStr, char* p)
+    internal unsafe static wxString* StringAssign(wxString* pStr, char* p)
     {
-        return (wxString*)eui((wxStringBase*)pStr, p);
+        return (wxString*)StringBaseAssign((wxStringBase*)pStr, p);
     }
 
-    internal unsafe static wxString* cxa(wxString* pStr, char* sz)
+    internal unsafe static wxString* StringAssignText(wxString* pStr, char* sz)
     {
         char* ptr = sz;
         global::System.UInt32 num;
@@ -487,11 +488,11 @@ internal partial class Module1
         {
             num = 0u;
         }
-        eug((wxStringBase*)pStr, num, sz, num);
+        StringBaseAssignCopy((wxStringBase*)pStr, num, sz, num);
         return pStr;
     }
 
-    internal unsafe static void cxb(wxString* pS)
+    internal unsafe static void StringDestruct(wxString* pS)
     {
         // A wxString points at its character data; the header with the reference count sits 12
         // bytes before it. A count of -1 marks a shared static string that is never counted or
@@ -509,128 +510,128 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static wxString* cwy(wxString* pStrDest, wxString* pStrSrc)
+    internal unsafe static wxString* StringAssign(wxString* pStrDest, wxString* pStrSrc)
     {
         StringAssign((wxStringBase*)pStrDest, (wxStringBase*)pStrSrc);
         return pStrDest;
     }
 
     [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool cxc(wxString* s1, char* s2)
+    internal unsafe static bool StringEquals(wxString* s1, char* s2)
     {
         // True when the strings compare equal.
         return wxString_Cmp(s1, s2) == 0;
     }
 
-    internal unsafe static wxArrayString* cxe(wxArrayString* pArraySrc)
+    internal unsafe static wxArrayString* ArrayStringConstruct(wxArrayString* pArraySrc)
     {
-        eoo(pArraySrc, false);
+        ArrayStringInit(pArraySrc, false);
         return pArraySrc;
     }
 
-    internal unsafe static void cxl(wxObjectListNode* node)
+    internal unsafe static void ObjectListNodeDestruct(wxObjectListNode* node)
     {
-        esw((wxNodeBase*)node);
+        NodeBaseDestruct((wxNodeBase*)node);
     }
 
-    internal unsafe static void cxn(wxStringListNode* node)
+    internal unsafe static void StringListNodeDestruct(wxStringListNode* node)
     {
-        esw((wxNodeBase*)node);
+        NodeBaseDestruct((wxNodeBase*)node);
     }
 
-    internal unsafe static void cxp(wxStringList* list)
+    internal unsafe static void StringListDestruct(wxStringList* list)
     {
-        esz((wxListBase*)list);
+        ListBaseDestruct((wxListBase*)list);
     }
 
-    internal unsafe static wxArrayPtrVoid* cxq(wxArrayPtrVoid* pArrayPtr)
+    internal unsafe static wxArrayPtrVoid* ArrayPtrVoidConstruct(wxArrayPtrVoid* pArrayPtr)
     {
-        eqe((wxBaseArrayPtrVoid*)pArrayPtr);
+        BaseArrayPtrVoidConstruct((wxBaseArrayPtrVoid*)pArrayPtr);
         return pArrayPtr;
     }
 
-    internal unsafe static void cxr(wxArrayPtrVoid* pArrayPtr)
+    internal unsafe static void ArrayPtrVoidDestruct(wxArrayPtrVoid* pArrayPtr)
     {
         BaseArrayPtrVoidDestruct((wxBaseArrayPtrVoid*)pArrayPtr);
     }
 
-    internal unsafe static void cxw(wxwxGDIImageHandlerListNode* node)
+    internal unsafe static void GDIImageHandlerListNodeDestruct(wxwxGDIImageHandlerListNode* node)
     {
-        esw((wxNodeBase*)node);
+        NodeBaseDestruct((wxNodeBase*)node);
     }
 
-    internal unsafe static void cxy(wxGDIImageHandlerList* list)
+    internal unsafe static void GDIImageHandlerListDestruct(wxGDIImageHandlerList* list)
     {
-        esz((wxListBase*)list);
+        ListBaseDestruct((wxListBase*)list);
     }
 
-    internal unsafe static void cyf(wxNotifyEvent* evt)
+    internal unsafe static void NotifyEventDestruct(wxNotifyEvent* evt)
     {
-        cyd((wxCommandEvent*)evt);
+        CommandEventDestruct((wxCommandEvent*)evt);
     }
 
-    internal unsafe static void cyh(wxScrollEvent* evt)
+    internal unsafe static void ScrollEventDestruct(wxScrollEvent* evt)
     {
-        cyd((wxCommandEvent*)evt);
+        CommandEventDestruct((wxCommandEvent*)evt);
     }
 
-    internal unsafe static void czg(wxChildFocusEvent* evt)
+    internal unsafe static void ChildFocusEventDestruct(wxChildFocusEvent* evt)
     {
-        cyd((wxCommandEvent*)evt);
+        CommandEventDestruct((wxCommandEvent*)evt);
     }
 
-    internal unsafe static void daq(wxWindowCreateEvent* evt)
+    internal unsafe static void WindowCreateEventDestruct(wxWindowCreateEvent* evt)
     {
-        cyd((wxCommandEvent*)evt);
+        CommandEventDestruct((wxCommandEvent*)evt);
     }
 
-    internal unsafe static void das(wxWindowDestroyEvent* evt)
+    internal unsafe static void WindowDestroyEventDestruct(wxWindowDestroyEvent* evt)
     {
-        cyd((wxCommandEvent*)evt);
+        CommandEventDestruct((wxCommandEvent*)evt);
     }
 
-    internal unsafe static void daw(wxClipboardTextEvent* evt)
+    internal unsafe static void ClipboardTextEventDestruct(wxClipboardTextEvent* evt)
     {
-        cyd((wxCommandEvent*)evt);
+        CommandEventDestruct((wxCommandEvent*)evt);
     }
 
-    internal unsafe static void day(wxContextMenuEvent* evt)
+    internal unsafe static void ContextMenuEventDestruct(wxContextMenuEvent* evt)
     {
-        cyd((wxCommandEvent*)evt);
+        CommandEventDestruct((wxCommandEvent*)evt);
     }
 
-    internal unsafe static void dbi(wxWindowListNode* node)
+    internal unsafe static void WindowListNodeDestruct(wxWindowListNode* node)
     {
-        esw((wxNodeBase*)node);
+        NodeBaseDestruct((wxNodeBase*)node);
     }
 
-    internal unsafe static void dbk(wxWindowList* list)
+    internal unsafe static void WindowListDestruct(wxWindowList* list)
     {
-        esz((wxListBase*)list);
+        ListBaseDestruct((wxListBase*)list);
     }
 
-    internal unsafe static void dbm(wxFile* file)
+    internal unsafe static void FileDestruct(wxFile* file)
     {
-        euu(file);
+        FileClose(file);
     }
 
-    internal unsafe static void dbn(wxLogNull* logNull)
+    internal unsafe static void LogNullDestruct(wxLogNull* logNull)
     {
         // Puts the logging state saved in the object back.
-        cug = *(bool*)logNull;
+        logEnabled = *(bool*)logNull;
     }
 
-    internal unsafe static void dbv(wxwxZipEntryList_Node* node)
+    internal unsafe static void ZipEntryListNodeDestruct(wxwxZipEntryList_Node* node)
     {
-        esw((wxNodeBase*)node);
+        NodeBaseDestruct((wxNodeBase*)node);
     }
 
-    internal unsafe static void dbx(wxZipEntryList_* list)
+    internal unsafe static void ZipEntryListDestruct(wxZipEntryList_* list)
     {
-        esz((wxListBase*)list);
+        ListBaseDestruct((wxListBase*)list);
     }
 
-    internal unsafe static int dby(C_ItemList* itemList)
+    internal unsafe static int ItemListGetCount(C_ItemList* itemList)
     {
         // Item count stored at offset 4.
         return *(int*)((byte*)itemList + 4);
@@ -642,29 +643,30 @@ internal partial class Module1
         _atexit_m(&dca);
     }
 
-    internal unsafe static void dci(CSysFolder* sysFolder)
+    internal unsafe static void SysFolderDestruct(CSysFolder* sysFolder)
     {
-        epa((wxStandardPathsBase*)sysFolder);
+        StandardPathsBaseDestruct((wxStandardPathsBase*)sysFolder);
     }
 
-    internal unsafe static void dck(wxStandardPaths* paths)
+    internal unsafe static void StandardPathsDestruct(wxStandardPaths* paths)
     {
-        epa((wxStandardPathsBase*)paths);
+        StandardPathsBaseDestruct((wxStandardPathsBase*)paths);
     }
 
     [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool dcx(CAmdConnection* connection, wxString* filename)
+    internal unsafe static bool AmdConnectionFileExists(CAmdConnection* connection, wxString* filename)
     {
-        // Succeeds for any result of 0 or more from dcn; negative results mean failure.
-        return dcn(connection, filename) >= 0;
+        // Succeeds for any result of 0 or more from AmdConnectionFileInfoOpen; negative results
+        // mean failure.
+        return AmdConnectionFileInfoOpen(connection, filename) >= 0;
     }
 
-    internal unsafe static int dcy(CAmdConnection* connection, wxString* filename)
+    internal unsafe static int AmdConnectionGetFileInfo(CAmdConnection* connection, wxString* filename)
     {
-        return dcn(connection, filename);
+        return AmdConnectionFileInfoOpen(connection, filename);
     }
 
-    internal unsafe static void ddk(_X_FIND_DATAA* findData)
+    internal unsafe static void FindDataDestruct(_X_FIND_DATAA* findData)
     {
         // The string is held at offset 40 of the find-data block. Its reference-counted header
         // sits 12 bytes before the character pointer; -1 means a static string that is never
@@ -682,14 +684,14 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static char* ddp(wxString* str)
+    internal unsafe static char* StringGetData(wxString* str)
     {
         return *(char**)str;
     }
 
-    internal unsafe static void ddr(wxArrayPtrVoid* array, void* lItem, global::System.UInt32 nInsert)
+    internal unsafe static void ArrayPtrVoidAdd(wxArrayPtrVoid* array, void* lItem, global::System.UInt32 nInsert)
     {
-        euz((wxBaseArrayPtrVoid*)array, lItem, nInsert);
+        BaseArrayPtrVoidAdd((wxBaseArrayPtrVoid*)array, lItem, nInsert);
     }
 
     internal unsafe static int SendMessage(HWND__* hWnd, uint Msg, global::System.UInt32 wParam, int lParam)
@@ -700,17 +702,17 @@ internal partial class Module1
     /// <summary>
     /// Song fields: the track pointer is at offset 48 and the file name string at offset 44.
     /// </summary>
-    internal unsafe static _Itdb_Track* dds(Song* p_data)
+    internal unsafe static _Itdb_Track* SongGetTrack(Song* p_data)
     {
         return *(_Itdb_Track**)((byte*)p_data + 48);
     }
 
-    internal unsafe static void ddt(Song* p_data, char* filename)
+    internal unsafe static void SongSetFileName(Song* p_data, char* filename)
     {
-        eui((wxStringBase*)((byte*)p_data + 44), filename);
+        StringBaseAssign((wxStringBase*)((byte*)p_data + 44), filename);
     }
 
-    internal unsafe static char* ddu(Song* p_data)
+    internal unsafe static char* SongGetFileName(Song* p_data)
     {
         return *(char**)((byte*)p_data + 44);
     }
@@ -737,7 +739,7 @@ internal partial class Module1
     /// Hashes a null-terminated UTF-16 key. Returns 0 for an empty key or when the buffer
     /// allocation fails. The key must not be null, because it is read before any check.
     /// </summary>
-    internal unsafe static global::System.UInt32 dee(char* arKey)
+    internal unsafe static global::System.UInt32 HashKey(char* arKey)
     {
         global::System.UInt32 num = 0u;
         char* ptr = arKey;
@@ -797,7 +799,7 @@ internal partial class Module1
     }
 
     [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool dej(CiTunes* iTunes, char* specStr)
+    internal unsafe static bool iTunesHasSpec(CiTunes* iTunes, char* specStr)
     {
         global::System.UInt32 num = 0u;
         // Linear search through the string array: the count is at offset 36 and the array pointer
@@ -821,16 +823,16 @@ internal partial class Module1
 
     /// <summary>
     /// Keeps a managed library object reachable from native memory through a GCHandle stored as an
-    /// int in the block. dew must free it.
+    /// int in the block. LibraryHandleDestruct must free it.
     /// </summary>
-    internal unsafe static fc* deu(fc* handle, iTlibX.iTunesLibrary library)
+    internal unsafe static LibraryHandle* LibraryHandleConstruct(LibraryHandle* handle, iTlibX.iTunesLibrary library)
     {
         *(int*)handle = (int)(global::System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc(library);
         return handle;
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal unsafe static void dew(fc* handle)
+    internal unsafe static void LibraryHandleDestruct(LibraryHandle* handle)
     {
         global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle);
         gCHandle.Free();
@@ -838,14 +840,14 @@ internal partial class Module1
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal unsafe static fc* dex(fc* handle, iTlibX.iTunesLibrary library)
+    internal unsafe static LibraryHandle* LibraryHandleAssign(LibraryHandle* handle, iTlibX.iTunesLibrary library)
     {
         global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle);
         gCHandle.Target = library;
         return handle;
     }
 
-    internal unsafe static fc* dex(fc* handle, fc* source)
+    internal unsafe static LibraryHandle* LibraryHandleAssign(LibraryHandle* handle, LibraryHandle* source)
     {
         // Copies only the target object from source into this block's own handle; both handles
         // stay separate and each must be freed.
@@ -856,18 +858,18 @@ internal partial class Module1
         return handle;
     }
 
-    internal unsafe static iTlibX.iTunesLibrary dey(fc* handle)
+    internal unsafe static iTlibX.iTunesLibrary LibraryHandleGet(LibraryHandle* handle)
     {
         return (iTlibX.iTunesLibrary)((global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle)).Target;
     }
 
-    internal unsafe static iTlibX.iTunesLibrary dez(fc* handle)
+    internal unsafe static iTlibX.iTunesLibrary LibraryHandleDeref(LibraryHandle* handle)
     {
         return (iTlibX.iTunesLibrary)((global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle)).Target;
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal unsafe static void dfa(fd* handle)
+    internal unsafe static void PlaylistHandleDestruct(PlaylistHandle* handle)
     {
         global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle);
         gCHandle.Free();
@@ -875,102 +877,102 @@ internal partial class Module1
     }
 
     [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal unsafe static fd* dfb(fd* handle, iTlibX.Playlist playlist)
+    internal unsafe static PlaylistHandle* PlaylistHandleAssign(PlaylistHandle* handle, iTlibX.Playlist playlist)
     {
         global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle);
         gCHandle.Target = playlist;
         return handle;
     }
 
-    internal unsafe static iTlibX.Playlist dfc(fd* handle)
+    internal unsafe static iTlibX.Playlist PlaylistHandleGet(PlaylistHandle* handle)
     {
         return (iTlibX.Playlist)((global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle)).Target;
     }
 
-    internal unsafe static iTlibX.Playlist dfd(fd* handle)
+    internal unsafe static iTlibX.Playlist PlaylistHandleDeref(PlaylistHandle* handle)
     {
         return (iTlibX.Playlist)((global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle)).Target;
     }
 
-    internal unsafe static sbyte* dfe(wxCharBuffer* buffer)
+    internal unsafe static sbyte* CharBufferPointer(wxCharBuffer* buffer)
     {
         return *(sbyte**)buffer;
     }
 
-    internal unsafe static wxString* dfh(wxString* pStrSub, global::System.UInt32 nStart, global::System.UInt32 nLen)
+    internal unsafe static wxString* StringRemove(wxString* pStrSub, global::System.UInt32 nStart, global::System.UInt32 nLen)
     {
-        return (wxString*)ewp((wxStringBase*)pStrSub, nStart, nLen);
+        return (wxString*)StringBaseErase((wxStringBase*)pStrSub, nStart, nLen);
     }
 
-    internal unsafe static wxString* cxa(wxString* pStr, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U2)] char ch)
+    internal unsafe static wxString* StringAppend(wxString* pStr, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U2)] char ch)
     {
         return (wxString*)StringBaseAppend((wxStringBase*)pStr, 1u, ch);
     }
 
-    internal unsafe static void dfj(wxwxModuleListNode* node)
+    internal unsafe static void ModuleListNodeDestruct(wxwxModuleListNode* node)
     {
-        esw((wxNodeBase*)node);
+        NodeBaseDestruct((wxNodeBase*)node);
     }
 
-    internal unsafe static void dfl(wxModuleList* list)
+    internal unsafe static void ModuleListDestruct(wxModuleList* list)
     {
-        esz((wxListBase*)list);
+        ListBaseDestruct((wxListBase*)list);
     }
 
-    internal unsafe static void dft(wxwxMenuListNode* node)
+    internal unsafe static void MenuListNodeDestruct(wxwxMenuListNode* node)
     {
-        esw((wxNodeBase*)node);
+        NodeBaseDestruct((wxNodeBase*)node);
     }
 
-    internal unsafe static void dfv(wxMenuList* list)
+    internal unsafe static void MenuListDestruct(wxMenuList* list)
     {
-        esz((wxListBase*)list);
+        ListBaseDestruct((wxListBase*)list);
     }
 
-    internal unsafe static void dfx(wxwxMenuItemListNode* node)
+    internal unsafe static void MenuItemListNodeDestruct(wxwxMenuItemListNode* node)
     {
-        esw((wxNodeBase*)node);
+        NodeBaseDestruct((wxNodeBase*)node);
     }
 
-    internal unsafe static void dfz(wxMenuItemList* list)
+    internal unsafe static void MenuItemListDestruct(wxMenuItemList* list)
     {
-        esz((wxListBase*)list);
+        ListBaseDestruct((wxListBase*)list);
     }
 
-    internal unsafe static void dgb(wxwxMenuInfoListNode* node)
+    internal unsafe static void MenuInfoListNodeDestruct(wxwxMenuInfoListNode* node)
     {
-        esw((wxNodeBase*)node);
+        NodeBaseDestruct((wxNodeBase*)node);
     }
 
-    internal unsafe static void dgd(wxMenuInfoList* list)
+    internal unsafe static void MenuInfoListDestruct(wxMenuInfoList* list)
     {
-        esz((wxListBase*)list);
+        ListBaseDestruct((wxListBase*)list);
     }
 
-    internal unsafe static void dgh(wxwxToolBarToolsListNode* node)
+    internal unsafe static void ToolBarToolsListNodeDestruct(wxwxToolBarToolsListNode* node)
     {
-        esw((wxNodeBase*)node);
+        NodeBaseDestruct((wxNodeBase*)node);
     }
 
-    internal unsafe static void dgj(wxToolBarToolsList* list)
+    internal unsafe static void ToolBarToolsListDestruct(wxToolBarToolsList* list)
     {
-        esz((wxListBase*)list);
+        ListBaseDestruct((wxListBase*)list);
     }
 
-    internal unsafe static void dgl(wxwxSizerItemListNode* node)
+    internal unsafe static void SizerItemListNodeDestruct(wxwxSizerItemListNode* node)
     {
-        esw((wxNodeBase*)node);
+        NodeBaseDestruct((wxNodeBase*)node);
     }
 
-    internal unsafe static void dgn(wxSizerItemList* list)
+    internal unsafe static void SizerItemListDestruct(wxSizerItemList* list)
     {
-        esz((wxListBase*)list);
+        ListBaseDestruct((wxListBase*)list);
     }
 
-    internal unsafe static void dgq(CiTunesLib* library, CLibSongInfo* pItem)
+    internal unsafe static void iTunesLibAdd(CiTunesLib* library, CLibSongInfo* pItem)
     {
         // The library is used as a pointer array; one entry is inserted per call.
-        euz((wxBaseArrayPtrVoid*)library, pItem, 1u);
+        BaseArrayPtrVoidAdd((wxBaseArrayPtrVoid*)library, pItem, 1u);
     }
 
     [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U2)]
@@ -1052,57 +1054,57 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static void dgy(CiTunesXml* xml)
+    internal unsafe static void iTunesXmlDestruct(CiTunesXml* xml)
     {
-        dgz(xml);
-        // dgz runs before dha.
-        dha(xml);
+        iTunesXmlDestructBody(xml);
+        // iTunesXmlDestructBody runs before iTunesDestruct.
+        iTunesDestruct(xml);
     }
 
-    internal unsafe static void dhc(wxCriticalSectionLocker* locker)
+    internal unsafe static void CriticalSectionLockerDestruct(wxCriticalSectionLocker* locker)
     {
         // The locker's first field points at the critical section, which is left here.
-        ewz((wxCriticalSection*)(*(int*)locker));
+        CriticalSectionLeave((wxCriticalSection*)(*(int*)locker));
     }
 
-    internal unsafe static void dhi(CiPodDetectThread* thread)
+    internal unsafe static void iPodDetectThreadDestruct(CiPodDetectThread* thread)
     {
-        ewv((wxThread*)thread);
+        ThreadDestruct((wxThread*)thread);
     }
 
     internal unsafe static void dhj(CiPodDetectThread* thread)
     {
     }
 
-    internal unsafe static void dhm(CiPhoneDetectThread* thread)
+    internal unsafe static void iPhoneDetectThreadDestruct(CiPhoneDetectThread* thread)
     {
-        ewv((wxThread*)thread);
+        ThreadDestruct((wxThread*)thread);
     }
 
     internal unsafe static void dhn(CiPhoneDetectThread* thread)
     {
     }
 
-    internal unsafe static void* dho(CiPhoneDetectThread* thread)
+    internal unsafe static void* iPhoneDetectThreadEntry(CiPhoneDetectThread* thread)
     {
-        dda();
+        IsDeviceConnected();
         return null;
     }
 
-    internal unsafe static wxSize* dhp(wxSize* size, int xx, int yy)
+    internal unsafe static wxSize* SizeConstruct(wxSize* size, int xx, int yy)
     {
         *(int*)size = xx;
         *(int*)((byte*)size + 4) = yy;
         return size;
     }
 
-    internal unsafe static void dhq(wxEvent* evt, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool skip)
+    internal unsafe static void EventSkip(wxEvent* evt, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool skip)
     {
         *(bool*)((byte*)evt + 32) = skip;
     }
 
     [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool dhs(wxWindowBase* window, int flag)
+    internal unsafe static bool WindowHasFlag(wxWindowBase* window, int flag)
     {
         // True if any bit of flag is set in the window's style word at offset 204.
         if ((*(int*)((byte*)window + 204) & flag) != 0)
@@ -1112,21 +1114,21 @@ internal partial class Module1
         return false;
     }
 
-    internal unsafe static void dij(wxEvtHandler* handler, int winid, int eventType, ObjectEventFunction func, wxObject* userData, wxEvtHandler* eventSink)
+    internal unsafe static void EvtHandlerConnect(wxEvtHandler* handler, int winid, int eventType, ObjectEventFunction func, wxObject* userData, wxEvtHandler* eventSink)
     {
         // Passes -1 as the last id, so the handler is bound to the single id winid, not a range.
         EvtHandlerConnect(handler, winid, -1, eventType, func, userData, eventSink);
     }
 
     [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool cxd(char* s1, wxString* s2)
+    internal unsafe static bool StringNotEquals(char* s1, wxString* s2)
     {
         // True when the strings differ.
         return wxString_Cmp(s2, s1) != 0;
     }
 
     [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool dix(ItemBase* item)
+    internal unsafe static bool ItemBaseIsChecked(ItemBase* item)
     {
         if (*((byte*)item + 5) == 0)
         {
@@ -1135,12 +1137,12 @@ internal partial class Module1
         return true;
     }
 
-    internal unsafe static void diy(Song* song, int trackId)
+    internal unsafe static void SongSetTrackId(Song* song, int trackId)
     {
         *(int*)((byte*)song + 56) = trackId;
     }
 
-    internal unsafe static int diz(ListBase* list)
+    internal unsafe static int ListBaseGetCount(ListBase* list)
     {
         return *(int*)((byte*)list + 28);
     }
@@ -1155,12 +1157,12 @@ internal partial class Module1
         return 1;
     }
 
-    internal unsafe static _Itdb_Playlist* djb(iPlaylist* playlist)
+    internal unsafe static _Itdb_Playlist* PlaylistGetItdbPlaylist(iPlaylist* playlist)
     {
         return *(_Itdb_Playlist**)((byte*)playlist + 48);
     }
 
-    internal unsafe static void dje(Photo* photo, _Itdb_Artwork* pPhoto)
+    internal unsafe static void PhotoSetArtwork(Photo* photo, _Itdb_Artwork* pPhoto)
     {
         *(_Itdb_Artwork**)((byte*)photo + 48) = pPhoto;
     }
@@ -1171,7 +1173,7 @@ internal partial class Module1
         return *(bool*)((byte*)iTunes + 20);
     }
 
-    internal unsafe static iCopyBotFrame* dji(iCopyBotApp* app)
+    internal unsafe static iCopyBotFrame* AppGetMainFrame(iCopyBotApp* app)
     {
         return *(iCopyBotFrame**)((byte*)app + 104);
     }
@@ -1202,30 +1204,30 @@ internal partial class Module1
         ayc = wxNewEventType();
     }
 
-    internal unsafe static CCopyed* djq(CCopyed* copyed)
+    internal unsafe static CCopyed* CopyedConstruct(CCopyed* copyed)
     {
-        eqe((wxBaseArrayPtrVoid*)copyed);
+        BaseArrayPtrVoidConstruct((wxBaseArrayPtrVoid*)copyed);
         return copyed;
     }
 
-    internal unsafe static global::System.UInt32 djr(CCopyed* copyed)
+    internal unsafe static global::System.UInt32 CopyedGetCount(CCopyed* copyed)
     {
         // Element count of the array, at offset 4.
         return *(uint*)((byte*)copyed + 4);
     }
 
-    internal unsafe static global::System.UInt32 djs(CCopyed* copyed)
+    internal unsafe static global::System.UInt32 CopyedSize(CCopyed* copyed)
     {
         return *(uint*)((byte*)copyed + 4);
     }
 
-    internal unsafe static void dju(CCopyed* copyed, SCopyed* lItem)
+    internal unsafe static void CopyedAdd(CCopyed* copyed, SCopyed* lItem)
     {
         // Adds a single copy record.
-        dkb(copyed, lItem, 1u);
+        CopyedAdd(copyed, lItem, 1u);
     }
 
-    internal unsafe static void dka(SCopyed* copyed)
+    internal unsafe static void SCopyedDestruct(SCopyed* copyed)
     {
         // The first field is a wxString character pointer. Its header, 12 bytes earlier, carries
         // the reference count: -1 is never touched, and a count dropping to 0 frees the header

@@ -32,14 +32,14 @@ internal struct TransferThread { }
 internal struct _X_FIND_DATAA { }
 internal struct fa { }
 internal struct fb { }
-internal struct fc { }
-internal struct fd { }
-internal struct f { }
+internal struct LibraryHandle { }
+internal struct PlaylistHandle { }
+internal struct StringHandle { }
 internal struct iPlaylist { }
 internal struct iCopyBotApp { }
 internal struct iCopyBotFrame { }
 
-namespace b
+namespace CrtImplementationDetails
 {
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     internal struct LanguageSupport { }

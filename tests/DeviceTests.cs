@@ -18,12 +18,12 @@ public unsafe class DeviceTests
         try
         {
             Environment.SetEnvironmentVariable("DEVICE_MEDIA_FOLDER", folder);
-            Assert.True(dcx(connection, there) && dcy(connection, there) >= 0);
-            Assert.True(!dcx(connection, missing) && dcy(connection, missing) < 0);
-            Assert.True(dda());
-            Assert.True(dho((CiPhoneDetectThread*)Block(8)) == null);
+            Assert.True(AmdConnectionFileExists(connection, there) && AmdConnectionGetFileInfo(connection, there) >= 0);
+            Assert.True(!AmdConnectionFileExists(connection, missing) && AmdConnectionGetFileInfo(connection, missing) < 0);
+            Assert.True(IsDeviceConnected());
+            Assert.True(iPhoneDetectThreadEntry((CiPhoneDetectThread*)Block(8)) == null);
             Environment.SetEnvironmentVariable("DEVICE_MEDIA_FOLDER", null);
-            Assert.True(!dcx(connection, there) && !dda());
+            Assert.True(!AmdConnectionFileExists(connection, there) && !IsDeviceConnected());
         }
         finally
         {
@@ -33,7 +33,7 @@ public unsafe class DeviceTests
         dhj((CiPodDetectThread*)thread);
         dhn((CiPhoneDetectThread*)thread);
         dkf((TransferThread*)thread);
-        dhm((CiPhoneDetectThread*)thread);
+        iPhoneDetectThreadDestruct((CiPhoneDetectThread*)thread);
         Assert.Equal(0, thread[1]);
     }
 

@@ -30,7 +30,7 @@ public unsafe class EventTests
     {
         var handler = (wxEvtHandler*)Block(8);
         ObjectEventFunction func = (h, e) => { }, other = (h, e) => { };
-        dij(handler, 5, 77, func, null, null);
+        EvtHandlerConnect(handler, 5, 77, func, null, null);
         Assert.False(EvtHandlerDisconnect(handler, 5, -1, 77, other, null, null));
         Assert.False(EvtHandlerDisconnect(handler, 77, func, null, null));
         Assert.True(EvtHandlerDisconnect(handler, 5, -1, 77, func, null, null));
@@ -51,9 +51,9 @@ public unsafe class EventTests
             Assert.True(evt[32] == 1, m.Name);
         }
         byte* e = Block(64);
-        dhq((wxEvent*)e, true);
+        EventSkip((wxEvent*)e, true);
         Assert.Equal(1, e[32]);
-        dhq((wxEvent*)e, false);
+        EventSkip((wxEvent*)e, false);
         Assert.Equal(0, e[32]);
     }
 
@@ -88,7 +88,7 @@ public unsafe class EventTests
         Assert.Equal(9, *(int*)(k + 40));
 
         wxString* text = Str("cmd");
-        foreach (MethodInfo m in Methods(n => new[] { "cyf", "cyh", "czg", "daq", "das", "daw", "day" }.Contains(n)))
+        foreach (MethodInfo m in Methods(n => n.EndsWith("EventDestruct")))
         {
             wxString.CopyConstruct((wxString*)(k + 36), text);
             m.Invoke(null, new object[] { (IntPtr)k });
@@ -116,7 +116,7 @@ public unsafe class EventTests
         PointConstruct((wxPoint*)p, 3, 4);
         RectConstruct((wxRect*)(p + 1), 5, 6, 7, 8);
         Assert.Equal(new[] { 3, 5, 6, 7 }, new[] { p[0], p[1], p[2], p[3] });
-        dhp((wxSize*)p, 10, 20);
+        SizeConstruct((wxSize*)p, 10, 20);
         Assert.Equal(20, SizeGetHeight((wxSize*)p));
         IntPairConstruct((IntPair*)p);
         Assert.Equal(0, p[0] | p[1]);
@@ -138,7 +138,7 @@ public unsafe class EventTests
         byte* window = Block(208);
         *(int*)(window + 196) = 99;
         *(int*)(window + 204) = 0x11;
-        Assert.True(WindowGetSizer((wxWindowBase*)window) == (wxSizer*)99 && dhs((wxWindowBase*)window, 0x10) && !dhs((wxWindowBase*)window, 0x2));
+        Assert.True(WindowGetSizer((wxWindowBase*)window) == (wxSizer*)99 && WindowHasFlag((wxWindowBase*)window, 0x10) && !WindowHasFlag((wxWindowBase*)window, 0x2));
     }
 
     [DllImport("libc")] private static extern int dup(int fd);
@@ -167,25 +167,25 @@ public unsafe class EventTests
         int* file = Ints(dup(2));
         Assert.NotEqual(-1, fcntl(*file, 1));
         int fd = *file;
-        dbm((wxFile*)file);
+        FileDestruct((wxFile*)file);
         Assert.True(*file == -1 && fcntl(fd, 1) == -1);
 
-        bool saved = cug;
-        cug = false;
-        dbn((wxLogNull*)Ints(1));
-        Assert.True(cug);
-        cug = saved;
+        bool saved = logEnabled;
+        logEnabled = false;
+        LogNullDestruct((wxLogNull*)Ints(1));
+        Assert.True(logEnabled);
+        logEnabled = saved;
 
         int* section = Ints(1);
-        dhc((wxCriticalSectionLocker*)Ints((int)section));
+        CriticalSectionLockerDestruct((wxCriticalSectionLocker*)Ints((int)section));
         Assert.Equal(0, *section);
-        dci((CSysFolder*)obj);
-        dck((wxStandardPaths*)obj);
+        SysFolderDestruct((CSysFolder*)obj);
+        StandardPathsDestruct((wxStandardPaths*)obj);
         int* thread = Ints(0, (int)Block(8));
-        dhi((CiPodDetectThread*)thread);
+        iPodDetectThreadDestruct((CiPodDetectThread*)thread);
         Assert.Equal(0, thread[1]);
         thread[1] = (int)Block(8);
-        dhm((CiPhoneDetectThread*)thread);
+        iPhoneDetectThreadDestruct((CiPhoneDetectThread*)thread);
         Assert.Equal(0, thread[1]);
     }
 }

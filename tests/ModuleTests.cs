@@ -15,10 +15,10 @@ public unsafe class ModuleTests
     private static void Restart()
     {
         ModuleStart();
-        mc = 1;
+        moduleUsers = 1;
     }
 
-    private static IntPtr[] ExitList() => ExitList(mk, ml);
+    private static IntPtr[] ExitList() => ExitList(__onexitbegin_m, __onexitend_m);
 
     private static IntPtr[] ExitList(void* begin, void* end)
     {
@@ -31,8 +31,8 @@ public unsafe class ModuleTests
     [Fact]
     public void ModuleStartsOnLoad()
     {
-        Assert.False(cva());
-        Assert.True(__native_startup_state == __enative_startup_state.__initialized && lz && mb && mf && lr == 1 && mc == 1);
+        Assert.False(NeedsInitialization());
+        Assert.True(__native_startup_state == __enative_startup_state.__initialized && domainInitialized && nativeInitialized && nativeRuntimeStarted && uninitializerRegistered == 1 && moduleUsers == 1);
         Assert.Equal(new[] { (IntPtr)(delegate*<void>)&dca, (IntPtr)(delegate*<void>)&AtExitCleanup }, ExitList());
         Assert.Empty(ExitList(__onexitbegin_app_domain, __onexitend_app_domain));
         Assert.True(axy != 0 && FrameEventType5 != 0 && wxEVT_TREE_LIST_ITEM_CHECKED != 0);
@@ -42,22 +42,22 @@ public unsafe class ModuleTests
     public void FailingStepIsReportedWithItsText()
     {
         var support = (IntPtr)Native.Block(4);
-        cvw((b.LanguageSupport*)support);
+        LanguageSupportConstruct((CrtImplementationDetails.LanguageSupport*)support);
         int lastId = lastEventType;
         lastEventType = int.MaxValue;
-        var failure = Assert.Throws<ModuleLoadException>(() => cvv((b.LanguageSupport*)support));
+        var failure = Assert.Throws<ModuleLoadException>(() => LanguageSupportInitialize((CrtImplementationDetails.LanguageSupport*)support));
         lastEventType = lastId;
         Assert.Equal("The C++ module failed to load during appdomain initialization.\n", failure.Message);
         Assert.IsType<OverflowException>(failure.InnerException);
-        Assert.Equal(1, mc);
+        Assert.Equal(1, moduleUsers);
         Restart();
 
         _atexit_m(&Throws);
         var primary = new Exception("primary");
-        failure = Assert.Throws<ModuleLoadException>(() => cvu((b.LanguageSupport*)support, primary));
+        failure = Assert.Throws<ModuleLoadException>(() => LanguageSupportCleanup((CrtImplementationDetails.LanguageSupport*)support, primary));
         Assert.Same(primary, failure.InnerException);
         Assert.Equal("cleanup", failure.NestedException.Message);
-        cvx((b.LanguageSupport*)support);
+        LanguageSupportDestruct((CrtImplementationDetails.LanguageSupport*)support);
         Restart();
     }
 
@@ -67,48 +67,48 @@ public unsafe class ModuleTests
         ran.Clear();
         _atexit_m(&First);
         _atexit_m(&Second);
-        cvt(null, EventArgs.Empty);
-        cvt(null, EventArgs.Empty);
+        DomainUnload(null, EventArgs.Empty);
+        DomainUnload(null, EventArgs.Empty);
         Assert.Equal(new[] { 2, 1 }, ran);
-        Assert.True(mc == 0 && !lz && !mf && !mb && mk == null && __onexitbegin_app_domain == null);
+        Assert.True(moduleUsers == 0 && !domainInitialized && !nativeRuntimeStarted && !nativeInitialized && __onexitbegin_m == null && __onexitbegin_app_domain == null);
         Assert.Equal(__enative_startup_state.__uninitialized, __native_startup_state);
-        cvr(null);
-        Assert.True(cva());
+        TearDownDefaultDomain(null);
+        Assert.True(NeedsInitialization());
         Restart();
-        Assert.False(cva());
+        Assert.False(NeedsInitialization());
         Assert.Equal(__enative_startup_state.__initialized, __native_startup_state);
     }
 
     [Fact]
     public void ExitListLockComesAndGoesWithItsUsers()
     {
-        int lockHandle = mm, users = mn;
-        mm = 0;
-        Assert.True(!cwj() && !cwk() && cwf() == null);
-        Assert.True(cwl());
-        object syncRoot = cwf();
-        Assert.True(syncRoot != null && mn == 1);
-        Assert.True(cwj() && Monitor.IsEntered(syncRoot));
-        Assert.True(cwk() && !Monitor.IsEntered(syncRoot));
-        cwi();
-        Assert.Same(syncRoot, cwf());
-        cwm();
-        Assert.Same(syncRoot, cwf());
-        cwm();
-        Assert.Equal(0, mm);
+        int lockHandle = exitLockHandle, users = exitLockUsers;
+        exitLockHandle = 0;
+        Assert.True(!ExitLockEnter() && !ExitLockLeave() && ExitLockGet() == null);
+        Assert.True(ExitLockAlloc());
+        object syncRoot = ExitLockGet();
+        Assert.True(syncRoot != null && exitLockUsers == 1);
+        Assert.True(ExitLockEnter() && Monitor.IsEntered(syncRoot));
+        Assert.True(ExitLockLeave() && !Monitor.IsEntered(syncRoot));
+        ExitLockAddRef();
+        Assert.Same(syncRoot, ExitLockGet());
+        ExitLockRelease();
+        Assert.Same(syncRoot, ExitLockGet());
+        ExitLockRelease();
+        Assert.Equal(0, exitLockHandle);
 
-        void* begin = mk, end = ml;
-        uint capacity = mj;
+        void* begin = __onexitbegin_m, end = __onexitend_m;
+        uint capacity = __exit_list_size;
         Assert.Equal(1, _initatexit_m());
         for (int i = 0; i < 33; i++) Assert.Equal(0, _atexit_m(&First));
-        Assert.True(mj == 64 && ExitList().Length == 33);
-        mk = null;
+        Assert.True(__exit_list_size == 64 && ExitList().Length == 33);
+        __onexitbegin_m = null;
         Assert.Equal(-1, _atexit_m(&First));
-        mm = lockHandle;
-        mn = users;
-        mk = begin;
-        ml = end;
-        mj = capacity;
+        exitLockHandle = lockHandle;
+        exitLockUsers = users;
+        __onexitbegin_m = begin;
+        __onexitend_m = end;
+        __exit_list_size = capacity;
     }
 
     [Fact]
@@ -120,36 +120,36 @@ public unsafe class ModuleTests
         {
             __native_dllmain_reason = d;
             __native_vcclrit_reason = v;
-            Assert.Equal(expected, cuw());
+            Assert.Equal(expected, IsSafeForManagedCode());
         }
         __native_dllmain_reason = dllmain;
         __native_vcclrit_reason = vcclrit;
 
-        bool started = lz, native = mb;
-        lz = false;
-        Assert.True(cva());
-        lz = true;
-        mb = false;
-        Assert.False(cva());
+        bool started = domainInitialized, native = nativeInitialized;
+        domainInitialized = false;
+        Assert.True(NeedsInitialization());
+        domainInitialized = true;
+        nativeInitialized = false;
+        Assert.False(NeedsInitialization());
         __native_startup_state = __enative_startup_state.__uninitialized;
-        Assert.True(cva());
+        Assert.True(NeedsInitialization());
         __native_startup_state = __enative_startup_state.__initialized;
-        lz = started;
-        mb = native;
+        domainInitialized = started;
+        nativeInitialized = native;
 
-        var support = (b.LanguageSupport*)Native.Block(4);
-        cvw(support);
+        var support = (CrtImplementationDetails.LanguageSupport*)Native.Block(4);
+        LanguageSupportConstruct(support);
         int handle = *(int*)support;
-        cwa((f*)support, "one");
-        cwa((f*)support, "two");
-        Assert.True(cwb((f*)support) == "two" && *(int*)support == handle);
-        cvx(support);
+        StringHandleAssign((StringHandle*)support, "one");
+        StringHandleAssign((StringHandle*)support, "two");
+        Assert.True(StringHandleGet((StringHandle*)support) == "two" && *(int*)support == handle);
+        LanguageSupportDestruct(support);
         Assert.Equal(0, *(int*)support);
 
-        Assert.Equal(typeof(Module1).Module.ModuleHandle, cwn());
+        Assert.Equal(typeof(Module1).Module.ModuleHandle, ThisModuleHandle());
         int app = AppInstance;
         AppInstance = 1234;
-        var getApp = cwo((delegate*<void*>)typeof(Module1).GetMethod("wxGetApp", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).MetadataToken);
+        var getApp = ResolveMethod((delegate*<void*>)typeof(Module1).GetMethod("wxGetApp", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).MetadataToken);
         Assert.Equal(1234, (int)getApp());
         AppInstance = app;
     }

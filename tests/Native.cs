@@ -8,14 +8,14 @@ internal static unsafe class Native
     internal static wxString* Str(string text)
     {
         var s = (wxString*)Block(4);
-        cwt(s);
-        fixed (char* p = text) cwy(s, p);
+        StringConstruct(s);
+        fixed (char* p = text) StringAssign(s, p);
         return s;
     }
 
-    internal static string Text(wxString* s) => new string(cwx(s));
+    internal static string Text(wxString* s) => new string(StringCStr(s));
 
-    internal static int Refs(wxString* s) => ((int*)cwx(s))[-3];
+    internal static int Refs(wxString* s) => ((int*)StringCStr(s))[-3];
 
     internal static sbyte* Ansi(string text)
     {

@@ -58,10 +58,10 @@ public unsafe class StartTests
     {
         fixed (char* a = "A\0", ab = "AB\0", empty = "\0", e = "\u00e9\0")
         {
-            Assert.Equal(65u, dee(a));
-            Assert.Equal(1106u, dee(ab));
-            Assert.Equal(0u, dee(empty));
-            Assert.Equal(0x0FFFF229u, dee(e));
+            Assert.Equal(65u, HashKey(a));
+            Assert.Equal(1106u, HashKey(ab));
+            Assert.Equal(0u, HashKey(empty));
+            Assert.Equal(0x0FFFF229u, HashKey(e));
         }
     }
 

@@ -8,53 +8,53 @@ public unsafe class StringTests
     public void StringValuesAreBuiltChangedComparedAndReleased()
     {
         var empty = (wxString*)Block(4);
-        cwt(empty);
-        Assert.True(cwx(empty) == wxEmptyString);
+        StringConstruct(empty);
+        Assert.True(StringCStr(empty) == wxEmptyString);
         wxString* a = Str("abc");
         var b = (wxString*)Block(4);
         wxString.CopyConstruct(b, a);
         var c = (wxString*)Block(4);
-        cwt(c, a);
+        StringConstruct(c, a);
         Assert.Equal(3, Refs(a));
-        Assert.True(cwx(b) == cwx(a) && ddp(c) == cwx(a));
+        Assert.True(StringCStr(b) == StringCStr(a) && StringGetData(c) == StringCStr(a));
 
         var r = (wxString*)Block(4);
-        cwt(r, '-', 3u);
+        StringConstruct(r, '-', 3u);
         Assert.Equal("---", Text(r));
-        cwt(r);
+        StringConstruct(r);
         StringConstructRepeat(r, '+', 2u);
         Assert.Equal("++", Text(r));
 
         wxString* s = Str("xyz");
-        cwy(s, a);
+        StringAssign(s, a);
         Assert.Equal(4, Refs(a));
-        fixed (char* hello = "hello") cxa(s, hello);
+        fixed (char* hello = "hello") StringAssignText(s, hello);
         Assert.Equal(3, Refs(a));
-        cxa(s, '!');
+        StringAppend(s, '!');
         Assert.Equal("hello!", Text(s));
-        dfh(s, 1u, 2u);
+        StringRemove(s, 1u, 2u);
         Assert.Equal("hlo!", Text(s));
         fixed (char* same = "hlo!", other = "hlo")
         {
-            Assert.True(cxc(s, same) && !cxc(s, other));
-            Assert.True(cxd(other, s) && !cxd(same, s));
+            Assert.True(StringEquals(s, same) && !StringEquals(s, other));
+            Assert.True(StringNotEquals(other, s) && !StringNotEquals(same, s));
         }
-        cwv(s);
+        StringEmpty(s);
         Assert.Equal("", Text(s));
 
         var song = (Song*)Block(64);
         *(char**)((byte*)song + 44) = wxEmptyString;
-        fixed (char* name = "a.mp3") ddt(song, name);
-        Assert.Equal("a.mp3", new string(ddu(song)));
+        fixed (char* name = "a.mp3") SongSetFileName(song, name);
+        Assert.Equal("a.mp3", new string(SongGetFileName(song)));
 
         wxString.Destruct(b);
-        cxb(c);
+        StringDestruct(c);
         Assert.Equal(1, Refs(a));
         var find = (_X_FIND_DATAA*)Block(44);
-        *(char**)((byte*)find + 40) = cwx(a);
-        ddk(find);
+        *(char**)((byte*)find + 40) = StringCStr(a);
+        FindDataDestruct(find);
         wxString.Destruct(empty);
-        dka((SCopyed*)empty);
+        SCopyedDestruct((SCopyed*)empty);
         Assert.Equal(-1, Refs(empty));
     }
 
@@ -64,17 +64,17 @@ public unsafe class StringTests
         wxString* a = Str("shared");
         var b = (wxString*)Block(4);
         wxString.CopyConstruct(b, a);
-        cxa(b, 'x');
-        dfh(a, 3u, 100u);
+        StringAppend(b, 'x');
+        StringRemove(a, 3u, 100u);
         Assert.Equal("sharedx", Text(b));
         Assert.Equal("sha", Text(a));
         Assert.Equal(1, Refs(a));
         Assert.Equal(1, Refs(b));
         StringTruncate(a, 10u);
         Assert.Equal("sha", Text(a));
-        cwy(a, a);
+        StringAssign(a, a);
         Assert.Equal("sha", Text(a));
-        cxa(a, (char*)null);
+        StringAssignText(a, (char*)null);
         Assert.Equal("", Text(a));
     }
 
@@ -82,24 +82,24 @@ public unsafe class StringTests
     public void ArraysAddFindRemoveAndRelease()
     {
         var array = (wxArrayPtrVoid*)Block(12);
-        cxq(array);
-        ddr(array, (void*)11, 2u);
-        dgq((CiTunesLib*)array, (CLibSongInfo*)22);
+        ArrayPtrVoidConstruct(array);
+        ArrayPtrVoidAdd(array, (void*)11, 2u);
+        iTunesLibAdd((CiTunesLib*)array, (CLibSongInfo*)22);
         Assert.Equal(3u, BaseArrayPtrVoidGetCount((wxBaseArrayPtrVoid*)array));
         Assert.Equal(22, (int)*ArrayTreeListItemsItem((wxArrayTreeListItems*)array, 2u));
         Assert.Equal(2, wxBaseArrayPtrVoid_Index((wxBaseArrayPtrVoid*)array, (void*)22, false));
         Assert.Equal(1, wxBaseArrayPtrVoid_Index((wxBaseArrayPtrVoid*)array, (void*)11, true));
-        cxr(array);
+        ArrayPtrVoidDestruct(array);
 
         var strings = (wxArrayString*)Block(16);
         *(int*)((byte*)strings + 12) = 1;
-        cxe(strings);
+        ArrayStringConstruct(strings);
         Assert.Equal(0, *(int*)((byte*)strings + 4) + *(int*)((byte*)strings + 12));
         foreach (var release in new System.Action<System.IntPtr>[] { p => ArrayIntDestruct((wxArrayInt*)p), p => ArrayShortDestruct((wxArrayShort*)p),
             p => ListBoxItemsArrayDestruct((wxListBoxItemsArray*)p), p => AcceleratorArrayDestruct((wxAcceleratorArray*)p) })
         {
             byte* filled = Block(12);
-            euz((wxBaseArrayPtrVoid*)filled, null, 3u);
+            BaseArrayPtrVoidAdd((wxBaseArrayPtrVoid*)filled, null, 3u);
             release((System.IntPtr)filled);
         }
     }
@@ -114,15 +114,15 @@ public unsafe class StringTests
         var fields = (int*)list;
         Assert.Equal(3, fields[0]);
         Assert.True(fields[1] == (int)first && ((int*)first)[2] == (int)a && ((int*)a)[2] == (int)b && fields[2] == (int)b);
-        cxn(a);
+        StringListNodeDestruct(a);
         Assert.True(((int*)first)[2] == (int)b && ((int*)b)[1] == (int)first && fields[0] == 2);
-        cxp((wxStringList*)list);
+        StringListDestruct((wxStringList*)list);
         Assert.Equal(0, fields[0] + fields[1] + fields[2]);
 
         var objects = (wxListBase*)Block(12);
         var node = ListBaseInsert(objects, null, null);
-        cxl((wxObjectListNode*)node);
-        dbk((wxWindowList*)objects);
+        ObjectListNodeDestruct((wxObjectListNode*)node);
+        WindowListDestruct((wxWindowList*)objects);
         Assert.Equal(0, *(int*)objects);
     }
 
@@ -131,16 +131,16 @@ public unsafe class StringTests
     {
         var record = (SCopyed*)Block(4);
         SCopyedConstruct(record);
-        fixed (char* name = "song.mp3") cwy((wxString*)record, name);
+        fixed (char* name = "song.mp3") StringAssign((wxString*)record, name);
         var copyed = (CCopyed*)Block(12);
-        djq(copyed);
-        dju(copyed, record);
-        dju(copyed, record);
-        Assert.Equal(2u, djr(copyed));
+        CopyedConstruct(copyed);
+        CopyedAdd(copyed, record);
+        CopyedAdd(copyed, record);
+        Assert.Equal(2u, CopyedGetCount(copyed));
         var copy = (SCopyed*)*ArrayTreeListItemsItem((wxArrayTreeListItems*)copyed, 1u);
         Assert.Equal("song.mp3", Text((wxString*)copy));
         Assert.Equal(3, Refs((wxString*)record));
-        dka(copy);
+        SCopyedDestruct(copy);
         Assert.Equal(2, Refs((wxString*)record));
     }
 

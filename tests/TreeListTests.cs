@@ -9,7 +9,7 @@ public unsafe class TreeListTests
         byte* item = Block(88);
         *(int*)(item + 84) = flags;
         *(wxTreeListItem**)(item + 40) = parent;
-        if (parent != null) euz((wxBaseArrayPtrVoid*)((byte*)parent + 28), item, 1u);
+        if (parent != null) BaseArrayPtrVoidAdd((wxBaseArrayPtrVoid*)((byte*)parent + 28), item, 1u);
         return (wxTreeListItem*)item;
     }
 
@@ -162,7 +162,7 @@ public unsafe class TreeListTests
     {
         byte* ctrl = Block(456);
         *(wxString**)(ctrl + 444) = result;
-        *(char**)(ctrl + 448) = cwx(Str("start"));
+        *(char**)(ctrl + 448) = StringCStr(Str("start"));
         return ctrl;
     }
 

@@ -16,7 +16,7 @@ internal unsafe partial class Module1
     internal static readonly int wxEVT_MOTION = wxNewEventType();
 
     // wxLog's "logging on" flag, which wxLogNull puts back.
-    internal static bool cug = true;
+    internal static bool logEnabled = true;
 
     private static readonly Dictionary<int, List<EventBinding>> eventBindings = new Dictionary<int, List<EventBinding>>();
 
@@ -63,9 +63,9 @@ internal unsafe partial class Module1
         return false;
     }
 
-    internal static void cyd(wxCommandEvent* e)
+    internal static void CommandEventDestruct(wxCommandEvent* e)
     {
-        cxb((wxString*)((byte*)e + 36));
+        StringDestruct((wxString*)((byte*)e + 36));
     }
 
     // An object is {vtable, reference data}; reference data {vtable, count}, from the C runtime.
@@ -138,14 +138,14 @@ internal unsafe partial class Module1
     }
 
     // A thread holds its internal block at +4.
-    internal static void ewv(wxThread* e)
+    internal static void ThreadDestruct(wxThread* e)
     {
         free(((void**)e)[1]);
         ((int*)e)[1] = 0;
     }
 
     // A critical section holds how often it was entered.
-    internal static void ewz(wxCriticalSection* e)
+    internal static void CriticalSectionLeave(wxCriticalSection* e)
     {
         (*(int*)e)--;
     }
@@ -153,7 +153,7 @@ internal unsafe partial class Module1
     [DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl)]
     private static extern int close(int fd);
 
-    internal static void euu(wxFile* e)
+    internal static void FileClose(wxFile* e)
     {
         if (*(int*)e != -1)
         {
@@ -163,7 +163,7 @@ internal unsafe partial class Module1
     }
 
     // wxStandardPaths holds nothing to release.
-    internal static void epa(wxStandardPathsBase* e)
+    internal static void StandardPathsBaseDestruct(wxStandardPathsBase* e)
     {
     }
 }

@@ -28,7 +28,7 @@ internal unsafe partial class Module1
 
     private static void SetStringData(wxStringBase* s, char* chars)
     {
-        cxb((wxString*)s);
+        StringDestruct((wxString*)s);
         *(char**)s = chars;
     }
 
@@ -60,13 +60,13 @@ internal unsafe partial class Module1
         *(char**)dst = chars;
     }
 
-    internal static void cws(wxStringBase* s, uint n, char ch)
+    internal static void StringBaseConstruct(wxStringBase* s, uint n, char ch)
     {
         *(char**)s = wxEmptyString;
         RebuildString(s, 0u, 0u, n, ch);
     }
 
-    internal static wxStringBase* eug(wxStringBase* s, uint length, char* text, uint n)
+    internal static wxStringBase* StringBaseAssignCopy(wxStringBase* s, uint length, char* text, uint n)
     {
         char* chars = NewStringData(n);
         Buffer.MemoryCopy(text, chars, n * 2, n * 2);
@@ -74,10 +74,10 @@ internal unsafe partial class Module1
         return s;
     }
 
-    internal static wxStringBase* eui(wxStringBase* s, char* text)
+    internal static wxStringBase* StringBaseAssign(wxStringBase* s, char* text)
     {
         uint n = wxStrlen(text);
-        return eug(s, n, text, n);
+        return StringBaseAssignCopy(s, n, text, n);
     }
 
     internal static wxStringBase* StringAssign(wxStringBase* dst, wxStringBase* src)
@@ -107,7 +107,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static wxStringBase* ewp(wxStringBase* s, uint start, uint n)
+    internal static wxStringBase* StringBaseErase(wxStringBase* s, uint start, uint n)
     {
         uint length = (uint)(*(int**)s)[-2];
         return RebuildString(s, start, Math.Min(n, length - start), 0u, '\0');
@@ -118,7 +118,7 @@ internal unsafe partial class Module1
         return RebuildString(s, (uint)(*(int**)s)[-2], 0u, n, ch);
     }
 
-    internal static void eqe(wxBaseArrayPtrVoid* array)
+    internal static void BaseArrayPtrVoidConstruct(wxBaseArrayPtrVoid* array)
     {
         ((int*)array)[0] = 0;
         ((int*)array)[1] = 0;
@@ -140,7 +140,7 @@ internal unsafe partial class Module1
         free(((void**)array)[2]);
     }
 
-    internal static void euz(wxBaseArrayPtrVoid* array, void* item, uint n)
+    internal static void BaseArrayPtrVoidAdd(wxBaseArrayPtrVoid* array, void* item, uint n)
     {
         int* fields = (int*)array;
         uint count = (uint)fields[1];
@@ -175,9 +175,9 @@ internal unsafe partial class Module1
         return -1;
     }
 
-    internal static void eoo(wxArrayString* array, [MarshalAs(UnmanagedType.U1)] bool autoSort)
+    internal static void ArrayStringInit(wxArrayString* array, [MarshalAs(UnmanagedType.U1)] bool autoSort)
     {
-        eqe((wxBaseArrayPtrVoid*)array);
+        BaseArrayPtrVoidConstruct((wxBaseArrayPtrVoid*)array);
         *(bool*)((byte*)array + 12) = autoSort;
     }
 
@@ -210,7 +210,7 @@ internal unsafe partial class Module1
         return (wxNodeBase*)node;
     }
 
-    internal static void esw(wxNodeBase* node)
+    internal static void NodeBaseDestruct(wxNodeBase* node)
     {
         int* fields = (int*)node;
         int* list = (int*)fields[3];
@@ -224,12 +224,12 @@ internal unsafe partial class Module1
         fields[3] = 0;
     }
 
-    internal static void esz(wxListBase* list)
+    internal static void ListBaseDestruct(wxListBase* list)
     {
         while (((int*)list)[1] != 0)
         {
             wxNodeBase* node = (wxNodeBase*)((int*)list)[1];
-            esw(node);
+            NodeBaseDestruct(node);
             free(node);
         }
     }
