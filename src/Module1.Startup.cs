@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using CrtImplementationDetails;
 
 internal enum __enative_startup_state
 {
@@ -48,7 +49,7 @@ internal unsafe partial class Module1
     [System.Runtime.CompilerServices.ModuleInitializer]
     internal static void ModuleStart()
     {
-        CrtImplementationDetails.LanguageSupport languageSupport;
+        LanguageSupport languageSupport;
         LanguageSupportConstruct(&languageSupport);
         try
         {
@@ -60,7 +61,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void LanguageSupportInitializeCore(CrtImplementationDetails.LanguageSupport* pLangSupport)
+    internal static void LanguageSupportInitializeCore(LanguageSupport* pLangSupport)
     {
         if (NeedsInitialization())
         {

@@ -1,35 +1,25 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Runtime.ConstrainedExecution;
+using System.Runtime.InteropServices;
+using System.Threading;
+using CrtImplementationDetails;
+
 internal partial class Module1
 {
     /// <summary>
     /// Returns true unless the DLL entry-point reason is set, no vcclrit reason is set, and that
     /// reason is 0 or 1. Only in that case is false returned.
     /// </summary>
-    [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+    [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsSafeForManagedCode()
     {
-        byte flag;
-        byte flag2;
         if (__native_dllmain_reason == uint.MaxValue)
-        {
-            flag = 0;
-        }
-        else
-        {
-            flag = 1;
-        }
-        if (flag == 0)
         {
             return true;
         }
-        if (__native_vcclrit_reason == uint.MaxValue)
-        {
-            flag2 = 0;
-        }
-        else
-        {
-            flag2 = 1;
-        }
-        if (flag2 != 0)
+        if (__native_vcclrit_reason != uint.MaxValue)
         {
             return true;
         }
@@ -42,16 +32,16 @@ internal partial class Module1
 
     internal unsafe static int DoNothing(void* pVoid)
     {
-        global::System.GC.KeepAlive(2147483647);
+        GC.KeepAlive(int.MaxValue);
         return 0;
     }
 
-    [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+    [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsInitialization()
     {
         // True if the first condition holds and domainInitialized is not yet set, or if the second
-        // holds, nativeInitialized is not set and native start-up is still at state 0.
-        if (HasPerDomainStartup() && !(domainInitialized) || HasNativeStartup() && !(nativeInitialized) && __native_startup_state == 0)
+        // holds, nativeInitialized is not set and the native start-up state is still uninitialized.
+        if (HasPerDomainStartup() && !domainInitialized || HasNativeStartup() && !nativeInitialized && __native_startup_state == __enative_startup_state.__uninitialized)
         {
             return true;
         }
@@ -93,14 +83,14 @@ internal partial class Module1
         lk = 0;
     }
 
-    internal unsafe static void LanguageSupportInitializeDefaultDomain(global::CrtImplementationDetails.LanguageSupport* pLangSupport)
+    internal unsafe static void LanguageSupportInitializeDefaultDomain(LanguageSupport* pLangSupport)
     {
         StringHandleAssign((StringHandle*)pLangSupport, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         InitializeNative();
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal unsafe static void LanguageSupportInitializeUninitializer(global::CrtImplementationDetails.LanguageSupport* pLangSupport)
+    [DebuggerStepThrough]
+    internal unsafe static void LanguageSupportInitializeUninitializer(LanguageSupport* pLangSupport)
     {
         StringHandleAssign((StringHandle*)pLangSupport, "The C++ module failed to load during registration for the unload events.\n");
         RegisterUnloadHandler(DomainUnload);
@@ -131,18 +121,18 @@ internal partial class Module1
         return 0;
     }
 
-    [global::System.Runtime.ConstrainedExecution.PrePrepareMethodAttribute]
-    [global::System.Runtime.ConstrainedExecution.ReliabilityContractAttribute(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal static void DomainUnload(object source, global::System.EventArgs arguments)
+    [PrePrepareMethod]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    internal static void DomainUnload(object source, EventArgs arguments)
     {
         // Interlocked.Exchange on unloadHandled lets only the first caller proceed, even if the
         // unload event fires more than once. The counter moduleUsers is decremented, and
         // UninitializeDefaultDomain runs only for the last user, when moduleUsers reaches 0.
-        if (uninitializerRegistered != 0 && global::System.Threading.Interlocked.Exchange(ref unloadHandled, 1) == 0)
+        if (uninitializerRegistered != 0 && Interlocked.Exchange(ref unloadHandled, 1) == 0)
         {
-            global::System.Threading.Interlocked.Read(ref moduleUsers);
-            global::System.Threading.Interlocked.Decrement(ref moduleUsers);
-            bool flag = global::System.Threading.Interlocked.Read(ref moduleUsers) == 0L;
+            Interlocked.Read(ref moduleUsers);
+            Interlocked.Decrement(ref moduleUsers);
+            bool flag = Interlocked.Read(ref moduleUsers) == 0L;
             _app_exit_callback();
             if (flag)
             {
@@ -151,25 +141,25 @@ internal partial class Module1
         }
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    [global::System.Runtime.ConstrainedExecution.ReliabilityContractAttribute(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal unsafe static void LanguageSupportCleanup(global::CrtImplementationDetails.LanguageSupport* pLangSupport, global::System.Exception innerException)
+    [DebuggerStepThrough]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    internal unsafe static void LanguageSupportCleanup(LanguageSupport* pLangSupport, Exception innerException)
     {
         try
         {
             // Failure path: the count taken in LanguageSupportInitialize is dropped here. If that
             // was the last one, UninitializeDefaultDomain runs. Any exception during cleanup is
             // passed to ThrowNestedModuleLoadException together with the original exception.
-            global::System.Threading.Interlocked.Read(ref moduleUsers);
-            global::System.Threading.Interlocked.Decrement(ref moduleUsers);
-            bool flag = global::System.Threading.Interlocked.Read(ref moduleUsers) == 0L;
+            Interlocked.Read(ref moduleUsers);
+            Interlocked.Decrement(ref moduleUsers);
+            bool flag = Interlocked.Read(ref moduleUsers) == 0L;
             UninitializeAppDomain();
             if (flag)
             {
                 UninitializeDefaultDomain();
             }
         }
-        catch (global::System.Exception ex)
+        catch (Exception ex)
         {
             ThrowNestedModuleLoadException(innerException, ex);
         }
@@ -179,31 +169,31 @@ internal partial class Module1
         }
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    [global::System.Runtime.ConstrainedExecution.ReliabilityContractAttribute(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal unsafe static void LanguageSupportInitialize(global::CrtImplementationDetails.LanguageSupport* pLangSupport)
+    [DebuggerStepThrough]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    internal unsafe static void LanguageSupportInitialize(LanguageSupport* pLangSupport)
     {
         // flag records whether moduleUsers was incremented, so that on failure
         // LanguageSupportCleanup undoes only an increment that really happened.
         bool flag = false;
-        global::System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
+        RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
             // Stores the message text first, so that any failure from here on reports it.
             StringHandleAssign((StringHandle*)pLangSupport, "The C++ module failed to load.\n");
-            global::System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
+            RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
             }
             finally
             {
-                global::System.Threading.Interlocked.Increment(ref moduleUsers);
-                global::System.Threading.Interlocked.Read(ref moduleUsers);
+                Interlocked.Increment(ref moduleUsers);
+                Interlocked.Read(ref moduleUsers);
                 flag = true;
             }
             LanguageSupportInitializeCore(pLangSupport);
         }
-        catch (global::System.Exception innerException)
+        catch (Exception innerException)
         {
             if (flag)
             {
@@ -223,58 +213,58 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static global::CrtImplementationDetails.LanguageSupport* LanguageSupportConstruct(global::CrtImplementationDetails.LanguageSupport* pLangSupport)
+    internal unsafe static LanguageSupport* LanguageSupportConstruct(LanguageSupport* pLangSupport)
     {
         StringHandleConstruct((StringHandle*)pLangSupport);
         return pLangSupport;
     }
 
-    internal unsafe static void LanguageSupportDestruct(global::CrtImplementationDetails.LanguageSupport* pLangSupport)
+    internal unsafe static void LanguageSupportDestruct(LanguageSupport* pLangSupport)
     {
         StringHandleDestruct((StringHandle*)pLangSupport);
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
+    [DebuggerStepThrough]
     internal unsafe static StringHandle* StringHandleConstruct(StringHandle* handle)
     {
-        *(int*)handle = (int)(global::System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)handle = (int)(IntPtr)GCHandle.Alloc(null);
         return handle;
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
+    [DebuggerStepThrough]
     internal unsafe static void StringHandleDestruct(StringHandle* handle)
     {
-        global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle);
+        GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)handle);
         gCHandle.Free();
         *(int*)handle = 0;
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
+    [DebuggerStepThrough]
     internal unsafe static StringHandle* StringHandleAssign(StringHandle* handle, string text)
     {
         // Replaces the target of the existing handle; no new handle is allocated.
-        global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle);
+        GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)handle);
         gCHandle.Target = text;
         return handle;
     }
 
     internal unsafe static string StringHandleGet(StringHandle* handle)
     {
-        return (string)((global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle)).Target;
+        return (string)((GCHandle)new IntPtr(*(int*)handle)).Target;
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal unsafe static global::System.ValueType ExitLockHandle()
+    [DebuggerStepThrough]
+    internal unsafe static ValueType ExitLockHandle()
     {
         if (exitLockHandle != null)
         {
-            return global::System.Runtime.InteropServices.GCHandle.FromIntPtr(new global::System.IntPtr(exitLockHandle)) as global::System.ValueType;
+            return GCHandle.FromIntPtr(new IntPtr(exitLockHandle)) as ValueType;
         }
         return null;
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+    [DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
     internal static bool ExitLockExists()
     {
         if (ExitLockGet() != null)
@@ -284,13 +274,13 @@ internal partial class Module1
         return false;
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
+    [DebuggerStepThrough]
     internal unsafe static void ExitLockAddRef()
     {
         // On the first use there is no lock object yet, so one is created and the use count is
         // reset. Every call then increments exitLockUsers, and ExitLockRelease frees the lock via
         // ExitLockFree when the count returns to 0.
-        if (!(ExitLockExists() as bool? ?? false))
+        if (!ExitLockExists())
         {
             object syncRoot = new object();
             exitLockHandle = 0;
@@ -300,43 +290,43 @@ internal partial class Module1
         exitLockUsers += 1;
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+    [DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
     internal static bool ExitLockEnter()
     {
         bool result = false;
-        if (ExitLockExists() as bool? ?? false)
+        if (ExitLockExists())
         {
             // Enters the lock only when it exists. The return value tells the caller whether a
             // matching ExitLockLeave is needed.
-            global::System.Threading.Monitor.Enter(ExitLockGet());
+            Monitor.Enter(ExitLockGet());
             result = true;
         }
         return result;
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+    [DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
     internal static bool ExitLockLeave()
     {
         bool result = false;
-        if (ExitLockExists() as bool? ?? false)
+        if (ExitLockExists())
         {
-            global::System.Threading.Monitor.Exit(ExitLockGet());
+            Monitor.Exit(ExitLockGet());
             result = true;
         }
         return result;
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+    [DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
     internal static bool ExitLockAlloc()
     {
         ExitLockAddRef();
-        return ExitLockExists() as bool? ?? false;
+        return ExitLockExists();
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
+    [DebuggerStepThrough]
     internal static void ExitLockRelease()
     {
         exitLockUsers -= 1;
@@ -346,19 +336,18 @@ internal partial class Module1
         }
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
+    [DebuggerStepThrough]
     internal unsafe static int _initatexit_m()
     {
-        bool flag = true;
         int result = 0;
         // Returns 0 without allocating if the lock could not be set up.
-        if (ExitLockAlloc() == flag)
+        if (ExitLockAlloc())
         {
             // 128 bytes hold 32 four-byte entries, which is the capacity set in __exit_list_size.
             // The begin and end pointers start equal, meaning the exit list is empty; the stored
             // pointers are encoded.
-            global::System.IntPtr intPtr = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-            __onexitbegin_m = (delegate*<void>*)_encode_pointer((void*)intPtr);
+            IntPtr intPtr = Marshal.AllocHGlobal(128);
+            __onexitbegin_m = _encode_pointer((void*)intPtr);
             __onexitend_m = __onexitbegin_m;
             __exit_list_size = 32u;
             result = 1;
@@ -366,14 +355,13 @@ internal partial class Module1
         return result;
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
+    [DebuggerStepThrough]
     internal unsafe static int _initatexit_app_domain()
     {
-        bool flag = true;
-        if (ExitLockAlloc() == flag)
+        if (ExitLockAlloc())
         {
-            global::System.IntPtr intPtr = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-            __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer((void*)intPtr);
+            IntPtr intPtr = Marshal.AllocHGlobal(128);
+            __onexitbegin_app_domain = _encode_pointer((void*)intPtr);
             __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32u;
         }
@@ -381,27 +369,27 @@ internal partial class Module1
         return 1;
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
-    internal static global::System.ModuleHandle ThisModuleHandle()
+    [DebuggerStepThrough]
+    internal static ModuleHandle ThisModuleHandle()
     {
-        return typeof(global::CrtImplementationDetails.ThisModule).Module.ModuleHandle;
+        return typeof(ThisModule).Module.ModuleHandle;
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
+    [DebuggerStepThrough]
     internal unsafe static delegate*<void*> ResolveMethod(delegate*<void*> methodToken)
     {
         // The argument is a method metadata token, not a callable address; it is resolved in this
         // module to the real function pointer.
-        global::System.IntPtr functionPointer = ThisModuleHandle().ResolveMethodHandle((int)methodToken).GetFunctionPointer();
+        IntPtr functionPointer = ThisModuleHandle().ResolveMethodHandle((int)methodToken).GetFunctionPointer();
         return (delegate*<void*>)functionPointer.ToPointer();
     }
 
     /// <summary>
     /// Counts characters up to the terminating zero; a null pointer gives 0.
     /// </summary>
-    internal unsafe static global::System.UInt32 wxStrlen(char* psz)
+    internal unsafe static uint wxStrlen(char* psz)
     {
-        global::System.UInt32 result;
+        uint result;
         if (psz != null)
         {
             char* ptr = psz;
@@ -413,7 +401,7 @@ internal partial class Module1
                 }
                 while (*ptr != 0);
             }
-            result = (uint)(int)(ptr - psz);
+            result = (uint)(ptr - psz);
         }
         else
         {
@@ -444,7 +432,7 @@ internal partial class Module1
         return pS;
     }
 
-    internal unsafe static wxString* StringConstruct(wxString* pS, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U2)] char ch, global::System.UInt32 nRepeat)
+    internal unsafe static wxString* StringConstruct(wxString* pS, [MarshalAs(UnmanagedType.U2)] char ch, uint nRepeat)
     {
         StringBaseConstruct((wxStringBase*)pS, nRepeat, ch);
         return pS;
@@ -468,7 +456,7 @@ internal partial class Module1
     internal unsafe static wxString* StringAssignText(wxString* pStr, char* sz)
     {
         char* ptr = sz;
-        global::System.UInt32 num;
+        uint num;
         // Computes the length the same way as wxStrlen (null gives 0), then assigns that many
         // characters.
         if (ptr != null)
@@ -482,7 +470,7 @@ internal partial class Module1
                 }
                 while (*ptr2 != 0);
             }
-            num = (uint)(int)(ptr2 - ptr);
+            num = (uint)(ptr2 - ptr);
         }
         else
         {
@@ -516,7 +504,7 @@ internal partial class Module1
         return pStrDest;
     }
 
-    [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+    [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool StringEquals(wxString* s1, char* s2)
     {
         // True when the strings compare equal.
@@ -653,7 +641,7 @@ internal partial class Module1
         StandardPathsBaseDestruct((wxStandardPathsBase*)paths);
     }
 
-    [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+    [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool AmdConnectionFileExists(CAmdConnection* connection, wxString* filename)
     {
         // Succeeds for any result of 0 or more from AmdConnectionFileInfoOpen; negative results
@@ -689,12 +677,12 @@ internal partial class Module1
         return *(char**)str;
     }
 
-    internal unsafe static void ArrayPtrVoidAdd(wxArrayPtrVoid* array, void* lItem, global::System.UInt32 nInsert)
+    internal unsafe static void ArrayPtrVoidAdd(wxArrayPtrVoid* array, void* lItem, uint nInsert)
     {
         BaseArrayPtrVoidAdd((wxBaseArrayPtrVoid*)array, lItem, nInsert);
     }
 
-    internal unsafe static int SendMessage(HWND__* hWnd, uint Msg, global::System.UInt32 wParam, int lParam)
+    internal unsafe static int SendMessage(HWND__* hWnd, uint Msg, uint wParam, int lParam)
     {
         return SendMessageW(hWnd, Msg, wParam, lParam);
     }
@@ -739,9 +727,9 @@ internal partial class Module1
     /// Hashes a null-terminated UTF-16 key. Returns 0 for an empty key or when the buffer
     /// allocation fails. The key must not be null, because it is read before any check.
     /// </summary>
-    internal unsafe static global::System.UInt32 HashKey(char* arKey)
+    internal unsafe static uint HashKey(char* arKey)
     {
-        global::System.UInt32 num = 0u;
+        uint num = 0u;
         char* ptr = arKey;
         if (*arKey != 0)
         {
@@ -756,7 +744,7 @@ internal partial class Module1
         // num2 - 1, the converted text always keeps a trailing zero.
         // Example: 3 characters give 11 bytes, with at most 10 written.
         int num2 = (int)((ptr - arKey) * 3 + 2);
-        global::System.UInt32 uiSize = (uint)num2;
+        uint uiSize = (uint)num2;
         sbyte* ptr2 = (sbyte*)calloc(uiSize, 1u);
         if (ptr2 != null)
         {
@@ -785,7 +773,7 @@ internal partial class Module1
                     // and cleared, so the value stays below 2^28. Example: "A" (65) gives 65, and
                     // "AB" gives 65*16+66 = 1106.
                     num = num * 16 + (uint)*(ptr3++);
-                    global::System.UInt32 num3 = num & 0xF0000000u;
+                    uint num3 = num & 0xF0000000u;
                     if (num3 != 0)
                     {
                         num ^= num3 >> 24 ^ num3;
@@ -798,10 +786,10 @@ internal partial class Module1
         return num;
     }
 
-    [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+    [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool iTunesHasSpec(CiTunes* iTunes, char* specStr)
     {
-        global::System.UInt32 num = 0u;
+        uint num = 0u;
         // Linear search through the string array: the count is at offset 36 and the array pointer
         // at 40, with 4-byte entries. Returns true on the first exact match; an empty array gives
         // false.
@@ -827,22 +815,22 @@ internal partial class Module1
     /// </summary>
     internal unsafe static LibraryHandle* LibraryHandleConstruct(LibraryHandle* handle, iTlibX.iTunesLibrary library)
     {
-        *(int*)handle = (int)(global::System.IntPtr)global::System.Runtime.InteropServices.GCHandle.Alloc(library);
+        *(int*)handle = (int)(IntPtr)GCHandle.Alloc(library);
         return handle;
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
+    [DebuggerStepThrough]
     internal unsafe static void LibraryHandleDestruct(LibraryHandle* handle)
     {
-        global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle);
+        GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)handle);
         gCHandle.Free();
         *(int*)handle = 0;
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
+    [DebuggerStepThrough]
     internal unsafe static LibraryHandle* LibraryHandleAssign(LibraryHandle* handle, iTlibX.iTunesLibrary library)
     {
-        global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle);
+        GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)handle);
         gCHandle.Target = library;
         return handle;
     }
@@ -851,47 +839,47 @@ internal partial class Module1
     {
         // Copies only the target object from source into this block's own handle; both handles
         // stay separate and each must be freed.
-        global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)source);
+        GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)source);
         iTlibX.iTunesLibrary obj = gCHandle.Target as iTlibX.iTunesLibrary;
-        global::System.Runtime.InteropServices.GCHandle gCHandle2 = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle);
+        GCHandle gCHandle2 = (GCHandle)new IntPtr(*(int*)handle);
         gCHandle2.Target = obj;
         return handle;
     }
 
     internal unsafe static iTlibX.iTunesLibrary LibraryHandleGet(LibraryHandle* handle)
     {
-        return (iTlibX.iTunesLibrary)((global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle)).Target;
+        return (iTlibX.iTunesLibrary)((GCHandle)new IntPtr(*(int*)handle)).Target;
     }
 
     internal unsafe static iTlibX.iTunesLibrary LibraryHandleDeref(LibraryHandle* handle)
     {
-        return (iTlibX.iTunesLibrary)((global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle)).Target;
+        return (iTlibX.iTunesLibrary)((GCHandle)new IntPtr(*(int*)handle)).Target;
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
+    [DebuggerStepThrough]
     internal unsafe static void PlaylistHandleDestruct(PlaylistHandle* handle)
     {
-        global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle);
+        GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)handle);
         gCHandle.Free();
         *(int*)handle = 0;
     }
 
-    [global::System.Diagnostics.DebuggerStepThroughAttribute]
+    [DebuggerStepThrough]
     internal unsafe static PlaylistHandle* PlaylistHandleAssign(PlaylistHandle* handle, iTlibX.Playlist playlist)
     {
-        global::System.Runtime.InteropServices.GCHandle gCHandle = (global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle);
+        GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)handle);
         gCHandle.Target = playlist;
         return handle;
     }
 
     internal unsafe static iTlibX.Playlist PlaylistHandleGet(PlaylistHandle* handle)
     {
-        return (iTlibX.Playlist)((global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle)).Target;
+        return (iTlibX.Playlist)((GCHandle)new IntPtr(*(int*)handle)).Target;
     }
 
     internal unsafe static iTlibX.Playlist PlaylistHandleDeref(PlaylistHandle* handle)
     {
-        return (iTlibX.Playlist)((global::System.Runtime.InteropServices.GCHandle)new global::System.IntPtr(*(int*)handle)).Target;
+        return (iTlibX.Playlist)((GCHandle)new IntPtr(*(int*)handle)).Target;
     }
 
     internal unsafe static sbyte* CharBufferPointer(wxCharBuffer* buffer)
@@ -899,12 +887,12 @@ internal partial class Module1
         return *(sbyte**)buffer;
     }
 
-    internal unsafe static wxString* StringRemove(wxString* pStrSub, global::System.UInt32 nStart, global::System.UInt32 nLen)
+    internal unsafe static wxString* StringRemove(wxString* pStrSub, uint nStart, uint nLen)
     {
         return (wxString*)StringBaseErase((wxStringBase*)pStrSub, nStart, nLen);
     }
 
-    internal unsafe static wxString* StringAppend(wxString* pStr, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U2)] char ch)
+    internal unsafe static wxString* StringAppend(wxString* pStr, [MarshalAs(UnmanagedType.U2)] char ch)
     {
         return (wxString*)StringBaseAppend((wxStringBase*)pStr, 1u, ch);
     }
@@ -975,8 +963,8 @@ internal partial class Module1
         BaseArrayPtrVoidAdd((wxBaseArrayPtrVoid*)library, pItem, 1u);
     }
 
-    [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U2)]
-    internal static char HexToNum([global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U2)] char chHex)
+    [return: MarshalAs(UnmanagedType.U2)]
+    internal static char HexToNum([MarshalAs(UnmanagedType.U2)] char chHex)
     {
         // The unsigned subtraction wraps characters below '0' to large values, so a single
         // comparison checks the range. Returns 0-15 for 0-9, A-F or a-f; any other character also
@@ -1098,12 +1086,12 @@ internal partial class Module1
         return size;
     }
 
-    internal unsafe static void EventSkip(wxEvent* evt, [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool skip)
+    internal unsafe static void EventSkip(wxEvent* evt, [MarshalAs(UnmanagedType.U1)] bool skip)
     {
         *(bool*)((byte*)evt + 32) = skip;
     }
 
-    [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+    [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool WindowHasFlag(wxWindowBase* window, int flag)
     {
         // True if any bit of flag is set in the window's style word at offset 204.
@@ -1120,14 +1108,14 @@ internal partial class Module1
         EvtHandlerConnect(handler, winid, -1, eventType, func, userData, eventSink);
     }
 
-    [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+    [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool StringNotEquals(char* s1, wxString* s2)
     {
         // True when the strings differ.
         return wxString_Cmp(s2, s1) != 0;
     }
 
-    [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+    [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool ItemBaseIsChecked(ItemBase* item)
     {
         if (*((byte*)item + 5) == 0)
@@ -1167,7 +1155,7 @@ internal partial class Module1
         *(_Itdb_Artwork**)((byte*)photo + 48) = pPhoto;
     }
 
-    [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)]
+    [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool djh(CiTunes* iTunes)
     {
         return *(bool*)((byte*)iTunes + 20);
@@ -1210,13 +1198,13 @@ internal partial class Module1
         return copyed;
     }
 
-    internal unsafe static global::System.UInt32 CopyedGetCount(CCopyed* copyed)
+    internal unsafe static uint CopyedGetCount(CCopyed* copyed)
     {
         // Element count of the array, at offset 4.
         return *(uint*)((byte*)copyed + 4);
     }
 
-    internal unsafe static global::System.UInt32 CopyedSize(CCopyed* copyed)
+    internal unsafe static uint CopyedSize(CCopyed* copyed)
     {
         return *(uint*)((byte*)copyed + 4);
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using CrtImplementationDetails;
 using Xunit;
 using static Module1;
 
@@ -42,10 +43,10 @@ public unsafe class ModuleTests
     public void FailingStepIsReportedWithItsText()
     {
         var support = (IntPtr)Native.Block(4);
-        LanguageSupportConstruct((CrtImplementationDetails.LanguageSupport*)support);
+        LanguageSupportConstruct((LanguageSupport*)support);
         int lastId = lastEventType;
         lastEventType = int.MaxValue;
-        var failure = Assert.Throws<ModuleLoadException>(() => LanguageSupportInitialize((CrtImplementationDetails.LanguageSupport*)support));
+        var failure = Assert.Throws<ModuleLoadException>(() => LanguageSupportInitialize((LanguageSupport*)support));
         lastEventType = lastId;
         Assert.Equal("The C++ module failed to load during appdomain initialization.\n", failure.Message);
         Assert.IsType<OverflowException>(failure.InnerException);
@@ -54,10 +55,10 @@ public unsafe class ModuleTests
 
         _atexit_m(&Throws);
         var primary = new Exception("primary");
-        failure = Assert.Throws<ModuleLoadException>(() => LanguageSupportCleanup((CrtImplementationDetails.LanguageSupport*)support, primary));
+        failure = Assert.Throws<ModuleLoadException>(() => LanguageSupportCleanup((LanguageSupport*)support, primary));
         Assert.Same(primary, failure.InnerException);
         Assert.Equal("cleanup", failure.NestedException.Message);
-        LanguageSupportDestruct((CrtImplementationDetails.LanguageSupport*)support);
+        LanguageSupportDestruct((LanguageSupport*)support);
         Restart();
     }
 
@@ -137,7 +138,7 @@ public unsafe class ModuleTests
         domainInitialized = started;
         nativeInitialized = native;
 
-        var support = (CrtImplementationDetails.LanguageSupport*)Native.Block(4);
+        var support = (LanguageSupport*)Native.Block(4);
         LanguageSupportConstruct(support);
         int handle = *(int*)support;
         StringHandleAssign((StringHandle*)support, "one");
