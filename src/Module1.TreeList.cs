@@ -1,4 +1,3 @@
-using Microsoft.VisualC;
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -7,30 +6,29 @@ using System.Security;
 
 internal partial class Module1
 {
-	// Methods
 	[DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public extern static unsafe void delete(void* param_0);
+	public extern static unsafe void delete(void* memory);
 
 	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl)]
-	public extern static unsafe void* @new(uint param_0);
+	public extern static unsafe void* @new(uint size);
 
 	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl)]
-	public extern static unsafe void* calloc(uint param_0, uint param_1);
+	public extern static unsafe void* calloc(uint count, uint size);
 
 	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl)]
-	public extern static unsafe void* malloc(uint param_0);
+	public extern static unsafe void* malloc(uint size);
 
 	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl)]
-	public extern static int iswcntrl([MarshalAs(UnmanagedType.U2)] char param_0);
+	public extern static int iswcntrl([MarshalAs(UnmanagedType.U2)] char c);
 
 	[DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public extern static unsafe void free(void* param_0);
+	public extern static unsafe void free(void* memory);
 
 	[DllImport("libsqlite3.so.0", CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public extern static unsafe void sqlite3_free(void* param_0);
+	public extern static unsafe void sqlite3_free(void* memory);
 
 	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged, MethodCodeType = MethodCodeType.IL), SuppressUnmanagedCodeSecurity]
@@ -38,41 +36,40 @@ internal partial class Module1
 
 	[DllImport("libgobject-2.0.so.0", CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe long g_value_get_int64(_GValue* param_0);
+	public static extern unsafe long g_value_get_int64(_GValue* value);
 
 	[DllImport("libgobject-2.0.so.0", CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int g_type_check_value_holds(_GValue* param_0, uint param_1);
+	public static extern unsafe int g_type_check_value_holds(_GValue* value, uint type);
 
 	[DllImport("libgobject-2.0.so.0", CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe sbyte* g_value_get_string(_GValue* param_0);
+	public static extern unsafe sbyte* g_value_get_string(_GValue* value);
 
 	[DllImport("libglib-2.0.so.0", CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* g_hash_table_lookup(_GHashTable* param_0, void* param_1);
+	public static extern unsafe void* g_hash_table_lookup(_GHashTable* table, void* key);
 
 	[DllImport("msvcrt", EntryPoint = "strstr", CallingConvention=CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public extern static unsafe sbyte* crt_strstr(sbyte* param_0, sbyte* param_1);
+	public extern static unsafe sbyte* crt_strstr(sbyte* str, sbyte* subStr);
 
-	// bodies
 	internal unsafe static int get_nWidth(wxTreeListItem* item)
 	{
 		return *(int*)((nint)item + 72);
 	}
 
-	internal unsafe static void set_nWidth(wxTreeListItem* item, [In] int y)
+	internal unsafe static void set_nWidth(wxTreeListItem* item, int y)
 	{
 		*(int*)((nint)item + 72) = y;
 	}
 
 	internal unsafe static int get_nHeight(wxTreeListItem* item)
 	{
-		return (int)(*(byte*)((nint)item + 82));
+		return *(byte*)((nint)item + 82);
 	}
 
-	internal unsafe static void set_nTextX(wxTreeListItem* item, [In] int text_x)
+	internal unsafe static void set_nTextX(wxTreeListItem* item, int text_x)
 	{
 		*(int*)((nint)item + 76) = text_x;
 	}
@@ -191,32 +188,32 @@ internal partial class Module1
 	internal unsafe static int get_current_bmp_image(wxTreeListItem* item)
 	{
 		int image;
-		int flags = (int)(*(int*)((nint)item + 84));
+		int flags = *(int*)((nint)item + 84);
 		if ((~flags & 1) != 0)
 		{
 			if ((flags >>> 1 & 1) != 0)
 			{
-				image = (int)(*(short*)((nint)item + 54));
+				image = *(short*)((nint)item + 54);
 			}
 			else
 			{
-				image = (int)(*(short*)((nint)item + 52));
+				image = *(short*)((nint)item + 52);
 			}
 		}
 		else if ((flags >>> 1 & 1) != 0)
 		{
-			image = (int)(*(short*)((nint)item + 50));
+			image = *(short*)((nint)item + 50);
 		}
 		else
 		{
-			image = (int)(*(short*)((nint)item + 48));
+			image = *(short*)((nint)item + 48);
 		}
 
 		// A slot holding -1 falls back to the image at offset 48, so an item with only that image
 		// set still shows it in every state.
 		if (image == -1)
 		{
-			image = (int)(*(short*)((nint)item + 48));
+			image = *(short*)((nint)item + 48);
 		}
 		return image;
 	}
@@ -250,7 +247,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool wxTreeListMainWindow_IsSelected(wxTreeListMainWindow* window, [In][Out] wxTreeItemId* item)
+	internal unsafe static bool wxTreeListMainWindow_IsSelected(wxTreeListMainWindow* window, wxTreeItemId* item)
 	{
 		// A zero id means no item; ids are 32-bit pointers cast straight to the item.
 		uint itemId = (uint)(*(int*)item);
@@ -262,7 +259,7 @@ internal partial class Module1
 		return (*(int*)((nint)treeItem + 84) >>> 1 & 1) != 0;
 	}
 
-	internal unsafe static void wxTreeListMainWindow_DoUnselectItem(wxTreeListMainWindow* window, [In][Out] wxTreeItemId* item)
+	internal unsafe static void wxTreeListMainWindow_DoUnselectItem(wxTreeListMainWindow* window, wxTreeItemId* item)
 	{
 		uint itemId = (uint)(*(int*)item);
 		if (itemId != 0)
@@ -276,12 +273,12 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void wxTreeListMainWindow_ChangeCurrent(wxTreeListMainWindow* window, [In] wxTreeListItem* item)
+	internal unsafe static void wxTreeListMainWindow_ChangeCurrent(wxTreeListMainWindow* window, wxTreeListItem* item)
 	{
 		// The new current item is stored before repainting, and only the old line is refreshed
 		// here; nothing is repainted when the item does not change or there was none.
 		wxTreeListItem* previous = (wxTreeListItem*)(*(int*)((nint)window + 460));
-		*(int*)((nint)window + 460) = (int)(nuint)(uint)item;
+		*(int*)((nint)window + 460) = (int)item;
 		if ((previous != null) && ((nint)previous != (nint)item))
 		{
 			wxTreeListMainWindow_RefreshLine(window, previous);
@@ -305,7 +302,7 @@ internal partial class Module1
 	/// last_item is reached; returns true once it is found.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool wxTreeListMainWindow_TagNextChildren(wxTreeListMainWindow* window, [In] wxTreeListItem* crt_item, [In] wxTreeListItem* last_item)
+	internal unsafe static bool wxTreeListMainWindow_TagNextChildren(wxTreeListMainWindow* window, wxTreeListItem* crt_item, wxTreeListItem* last_item)
 	{
 		wxTreeListItem* parent = (wxTreeListItem*)(*(int*)((nint)crt_item + 40));
 		while (parent != null)
@@ -344,7 +341,7 @@ internal partial class Module1
 	/// stops and returns true at last_item.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool wxTreeListMainWindow_TagAllChildrenUntilLast(wxTreeListMainWindow* window, [In] wxTreeListItem* crt_item, [In] wxTreeListItem* last_item)
+	internal unsafe static bool wxTreeListMainWindow_TagAllChildrenUntilLast(wxTreeListMainWindow* window, wxTreeListItem* crt_item, wxTreeListItem* last_item)
 	{
 		*(int*)((nint)crt_item + 84) = *(int*)((nint)crt_item + 84) | 2;
 		wxTreeListMainWindow_RefreshLine(window, crt_item);
@@ -369,7 +366,7 @@ internal partial class Module1
 		return false;
 	}
 
-	internal unsafe static void wxTreeListMainWindow_OnSetFocus(wxTreeListMainWindow* window, [In] wxFocusEvent* _event)
+	internal unsafe static void wxTreeListMainWindow_OnSetFocus(wxTreeListMainWindow* window, wxFocusEvent* _event)
 	{
 		*(sbyte*)(((nint)(window) + 536)) = 1;
 		uint currentItem;
@@ -386,7 +383,7 @@ internal partial class Module1
 		*(sbyte*)(((nint)(_event) + 32)) = 1;
 	}
 
-	internal unsafe static void wxTreeListMainWindow_OnKillFocus(wxTreeListMainWindow* window, [In] wxFocusEvent* _event)
+	internal unsafe static void wxTreeListMainWindow_OnKillFocus(wxTreeListMainWindow* window, wxFocusEvent* _event)
 	{
 		*(sbyte*)(((nint)(window) + 536)) = 0;
 		uint currentItem;
@@ -445,7 +442,7 @@ internal partial class Module1
 		return (wxObject*)result;
 	}
 
-	internal unsafe static void wxTreeListCtrl_OnSize(wxTreeListCtrl* ctrl, [In] wxSizeEvent* _event)
+	internal unsafe static void wxTreeListCtrl_OnSize(wxTreeListCtrl* ctrl, wxSizeEvent* _event)
 	{
 		wxTreeListCtrl_AdjustMyScrollbars(ctrl);
 	}
@@ -456,30 +453,30 @@ internal partial class Module1
 		return wxTreeListMainWindow_GetChildrenCount((wxTreeListMainWindow*)(*(int*)((nint)ctrl + 340)));
 	}
 
-	internal unsafe static wxTreeItemId* wxTreeListCtrl_GetFirstChild(wxTreeListCtrl* ctrl, wxTreeItemId* _result, [In][Out] wxTreeItemId* item, void** cookie)
+	internal unsafe static wxTreeItemId* wxTreeListCtrl_GetFirstChild(wxTreeListCtrl* ctrl, wxTreeItemId* _result, wxTreeItemId* item, void** cookie)
 	{
 		wxTreeListMainWindow_GetFirstChild((wxTreeListMainWindow*)(*(int*)((nint)ctrl + 340)), _result, item, cookie);
 		return _result;
 	}
 
-	internal static unsafe wxTreeItemId* wxTreeListCtrl_GetLastChild(wxTreeListCtrl* ctrl, wxTreeItemId* result, [In][Out] wxTreeItemId* item)
+	internal static unsafe wxTreeItemId* wxTreeListCtrl_GetLastChild(wxTreeListCtrl* ctrl, wxTreeItemId* result, wxTreeItemId* item)
 	{
 		wxTreeListMainWindow_GetLastChild((wxTreeListMainWindow*)(*(int*)((nint)ctrl + 340)), result, item);
 		return result;
 	}
 
-	internal unsafe static void wxTreeListCtrl_UnselectItem(wxTreeListCtrl* ctrl, [In][Out] wxTreeItemId* item)
+	internal unsafe static void wxTreeListCtrl_UnselectItem(wxTreeListCtrl* ctrl, wxTreeItemId* item)
 	{
 		wxTreeListMainWindow_DoUnselectItem((wxTreeListMainWindow*)(*(int*)((nint)ctrl + 340)), item);
 	}
 
-	internal unsafe static void wxTreeListCtrl_DoSelectItem(wxTreeListCtrl* ctrl, [In][Out] wxTreeItemId* item)
+	internal unsafe static void wxTreeListCtrl_DoSelectItem(wxTreeListCtrl* ctrl, wxTreeItemId* item)
 	{
 		wxTreeListMainWindow_DoSelectItem((wxTreeListMainWindow*)(*(int*)((nint)ctrl + 340)), item);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool wxTreeListCtrl_SelectItemRange(wxTreeListCtrl* ctrl, [In][Out] wxTreeItemId* item, [In][Out] wxTreeItemId* last, [In][MarshalAs(UnmanagedType.U1)] bool unselect_others)
+	internal unsafe static bool wxTreeListCtrl_SelectItemRange(wxTreeListCtrl* ctrl, wxTreeItemId* item, wxTreeItemId* last, [MarshalAs(UnmanagedType.U1)] bool unselect_others)
 	{
 		return wxTreeListMainWindow_SelectItem((wxTreeListMainWindow*)(*(int*)((nint)ctrl + 340)), item, last, unselect_others);
 	}
@@ -524,7 +521,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool CVOWListCtrl_ToggleItem(CVOWListCtrl* listCtrl, [In] int* item)
+	internal unsafe static bool CVOWListCtrl_ToggleItem(CVOWListCtrl* listCtrl, int* item)
 	{
 		if (CVOWListCtrl_IsItemSelected(listCtrl, item))
 		{
@@ -554,7 +551,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void wxSQLite3Database_CopyDbInProgress(wxSQLite3Database* database, [In] wxString* strSource)
+	internal unsafe static void wxSQLite3Database_CopyDbInProgress(wxSQLite3Database* database, wxString* strSource)
 	{
 	}
 
@@ -798,9 +795,9 @@ internal partial class Module1
 		// The GType check keeps a value of another type from being read as a string; a missing key
 		// or wrong type returns null.
 		if (value != null && g_type_check_value_holds(value, 64u) != 0)
-			return (g_value_get_string(value));
+			return g_value_get_string(value);
 
-		return (null);
+		return null;
 	}
 
 	internal unsafe static long book_plist_get_int64(_GHashTable* track_dict, sbyte* key)
@@ -810,9 +807,9 @@ internal partial class Module1
 		// A missing key or a value of another type yields 0, which cannot be told apart from a
 		// stored 0.
 		if (value != null && g_type_check_value_holds(value, 40u) != 0)
-			return (g_value_get_int64(value));
+			return g_value_get_int64(value);
 
-		return (0L);
+		return 0L;
 	}
 }
 
