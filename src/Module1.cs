@@ -132,9 +132,9 @@ internal partial class Module1
         {
             Interlocked.Read(ref moduleUsers);
             Interlocked.Decrement(ref moduleUsers);
-            bool flag = Interlocked.Read(ref moduleUsers) == 0L;
+            bool lastUser = Interlocked.Read(ref moduleUsers) == 0L;
             _app_exit_callback();
-            if (flag)
+            if (lastUser)
             {
                 UninitializeDefaultDomain();
             }
@@ -152,9 +152,9 @@ internal partial class Module1
             // passed to ThrowNestedModuleLoadException together with the original exception.
             Interlocked.Read(ref moduleUsers);
             Interlocked.Decrement(ref moduleUsers);
-            bool flag = Interlocked.Read(ref moduleUsers) == 0L;
+            bool lastUser = Interlocked.Read(ref moduleUsers) == 0L;
             UninitializeAppDomain();
-            if (flag)
+            if (lastUser)
             {
                 UninitializeDefaultDomain();
             }
@@ -173,9 +173,9 @@ internal partial class Module1
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     internal unsafe static void LanguageSupportInitialize(LanguageSupport* pLangSupport)
     {
-        // flag records whether moduleUsers was incremented, so that on failure
+        // counted records whether moduleUsers was incremented, so that on failure
         // LanguageSupportCleanup undoes only an increment that really happened.
-        bool flag = false;
+        bool counted = false;
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
@@ -189,13 +189,13 @@ internal partial class Module1
             {
                 Interlocked.Increment(ref moduleUsers);
                 Interlocked.Read(ref moduleUsers);
-                flag = true;
+                counted = true;
             }
             LanguageSupportInitializeCore(pLangSupport);
         }
         catch (Exception innerException)
         {
-            if (flag)
+            if (counted)
             {
                 LanguageSupportCleanup(pLangSupport, innerException);
             }
@@ -205,7 +205,7 @@ internal partial class Module1
         }
         catch
         {
-            if (flag)
+            if (counted)
             {
                 LanguageSupportCleanup(pLangSupport, null);
             }
@@ -392,16 +392,16 @@ internal partial class Module1
         uint result;
         if (psz != null)
         {
-            char* ptr = psz;
+            char* end = psz;
             if (*psz != 0)
             {
                 do
                 {
-                    ptr++;
+                    end++;
                 }
-                while (*ptr != 0);
+                while (*end != 0);
             }
-            result = (uint)(ptr - psz);
+            result = (uint)(end - psz);
         }
         else
         {
@@ -455,28 +455,27 @@ internal partial class Module1
 
     internal unsafe static wxString* StringAssignText(wxString* pStr, char* sz)
     {
-        char* ptr = sz;
-        uint num;
+        uint length;
         // Computes the length the same way as wxStrlen (null gives 0), then assigns that many
         // characters.
-        if (ptr != null)
+        if (sz != null)
         {
-            char* ptr2 = ptr;
+            char* end = sz;
             if (*sz != 0)
             {
                 do
                 {
-                    ptr2++;
+                    end++;
                 }
-                while (*ptr2 != 0);
+                while (*end != 0);
             }
-            num = (uint)(ptr2 - ptr);
+            length = (uint)(end - sz);
         }
         else
         {
-            num = 0u;
+            length = 0u;
         }
-        StringBaseAssignCopy((wxStringBase*)pStr, num, sz, num);
+        StringBaseAssignCopy((wxStringBase*)pStr, length, sz, length);
         return pStr;
     }
 
@@ -485,15 +484,15 @@ internal partial class Module1
         // A wxString points at its character data; the header with the reference count sits 12
         // bytes before it. A count of -1 marks a shared static string that is never counted or
         // freed; otherwise the count is decremented and the block freed when it reaches 0.
-        wxStringData* ptr = (wxStringData*)(*(byte**)pS - 12);
-        int num = *(int*)ptr;
-        if (num != -1)
+        wxStringData* data = (wxStringData*)(*(byte**)pS - 12);
+        int references = *(int*)data;
+        if (references != -1)
         {
-            num = num - 1;
-            *(int*)ptr = num;
-            if (num == 0)
+            references = references - 1;
+            *(int*)data = references;
+            if (references == 0)
             {
-                free(ptr);
+                free(data);
             }
         }
     }
@@ -659,15 +658,15 @@ internal partial class Module1
         // The string is held at offset 40 of the find-data block. Its reference-counted header
         // sits 12 bytes before the character pointer; -1 means a static string that is never
         // released.
-        wxStringData* ptr = (wxStringData*)(*(byte**)((byte*)findData + 40) - 12);
-        int num = *(int*)ptr;
-        if (num != -1)
+        wxStringData* data = (wxStringData*)(*(byte**)((byte*)findData + 40) - 12);
+        int references = *(int*)data;
+        if (references != -1)
         {
-            num = num - 1;
-            *(int*)ptr = num;
-            if (num == 0)
+            references = references - 1;
+            *(int*)data = references;
+            if (references == 0)
             {
-                free(ptr);
+                free(data);
             }
         }
     }
@@ -729,42 +728,40 @@ internal partial class Module1
     /// </summary>
     internal unsafe static uint HashKey(char* arKey)
     {
-        uint num = 0u;
-        char* ptr = arKey;
+        uint hash = 0u;
+        char* keyEnd = arKey;
         if (*arKey != 0)
         {
             do
             {
-                ptr++;
+                keyEnd++;
             }
-            while (*ptr != 0);
+            while (*keyEnd != 0);
         }
         // Allocates three bytes per UTF-16 unit (the most UTF-8 takes for one), the converted
         // terminator and one more byte, and calloc zero-fills the buffer. With an output limit of
-        // num2 - 1, the converted text always keeps a trailing zero.
+        // bufferSize - 1, the converted text always keeps a trailing zero.
         // Example: 3 characters give 11 bytes, with at most 10 written.
-        int num2 = (int)((ptr - arKey) * 3 + 2);
-        uint uiSize = (uint)num2;
-        sbyte* ptr2 = (sbyte*)calloc(uiSize, 1u);
-        if (ptr2 != null)
+        int bufferSize = (int)((keyEnd - arKey) * 3 + 2);
+        sbyte* buffer = (sbyte*)calloc((uint)bufferSize, 1u);
+        if (buffer != null)
         {
-            sbyte* ptr3 = ptr2;
+            sbyte* next = buffer;
             // 65001 is the UTF-8 code page, so the hash is computed over UTF-8 bytes, not UTF-16
             // units.
-            WideCharToMultiByte(65001u, 0u, arKey, -1, ptr2, num2 - 1, 0, 0);
-            sbyte* ptr4 = ptr2;
-            if (*ptr2 != 0)
+            WideCharToMultiByte(65001u, 0u, arKey, -1, buffer, bufferSize - 1, 0, 0);
+            sbyte* textEnd = buffer;
+            if (*buffer != 0)
             {
                 do
                 {
-                    ptr4++;
+                    textEnd++;
                 }
-                while (*ptr4 != 0);
+                while (*textEnd != 0);
             }
-            // Pointer to the terminating zero of the UTF-8 text. An empty key leaves the loop
-            // unrun and returns 0.
-            sbyte* ptr5 = ptr4 - ptr2 + ptr2;
-            if (ptr2 < ptr5)
+            // textEnd is now at the terminating zero of the UTF-8 text. An empty key leaves the
+            // loop unrun and returns 0.
+            if (buffer < textEnd)
             {
                 do
                 {
@@ -772,39 +769,39 @@ internal partial class Module1
                     // added. When the top nibble becomes set, it is folded back into the low bits
                     // and cleared, so the value stays below 2^28. Example: "A" (65) gives 65, and
                     // "AB" gives 65*16+66 = 1106.
-                    num = num * 16 + (uint)*(ptr3++);
-                    uint num3 = num & 0xF0000000u;
-                    if (num3 != 0)
+                    hash = hash * 16 + (uint)*(next++);
+                    uint topNibble = hash & 0xF0000000u;
+                    if (topNibble != 0)
                     {
-                        num ^= num3 >> 24 ^ num3;
+                        hash ^= topNibble >> 24 ^ topNibble;
                     }
                 }
-                while (ptr3 < ptr5);
+                while (next < textEnd);
             }
-            free(ptr2);
+            free(buffer);
         }
-        return num;
+        return hash;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool iTunesHasSpec(CiTunes* iTunes, char* specStr)
     {
-        uint num = 0u;
+        uint index = 0u;
         // Linear search through the string array: the count is at offset 36 and the array pointer
         // at 40, with 4-byte entries. Returns true on the first exact match; an empty array gives
         // false.
-        if (num < *(uint*)((byte*)iTunes + 36))
+        if (index < *(uint*)((byte*)iTunes + 36))
         {
-            byte* ptr = (byte*)iTunes + 40;
+            byte* specs = (byte*)iTunes + 40;
             do
             {
-                if (wxString_Cmp((wxString*)(num * 4 + *(byte**)ptr), specStr) == 0)
+                if (wxString_Cmp((wxString*)(index * 4 + *(byte**)specs), specStr) == 0)
                 {
                     return true;
                 }
-                num++;
+                index++;
             }
-            while (num < *(uint*)((byte*)iTunes + 36));
+            while (index < *(uint*)((byte*)iTunes + 36));
         }
         return false;
     }
