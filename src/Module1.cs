@@ -65,7 +65,7 @@ internal partial class Module1
 
     internal static void cvf()
     {
-        @lu = 0;
+        lu = 0;
     }
 
     internal static void cvg()
@@ -75,7 +75,7 @@ internal partial class Module1
 
     internal static void cvh()
     {
-        @lx = 0;
+        lx = 0;
     }
 
     internal static void cvi()
