@@ -1217,15 +1217,15 @@ internal partial class Module1
         // The first field is a wxString character pointer. Its header, 12 bytes earlier, carries
         // the reference count: -1 is never touched, and a count dropping to 0 frees the header
         // block.
-        wxStringData* ptr = (wxStringData*)(*(byte**)copyed - 12);
-        int num = *(int*)ptr;
-        if (num != -1)
+        wxStringData* data = (wxStringData*)(*(byte**)copyed - 12);
+        int references = *(int*)data;
+        if (references != -1)
         {
-            num = num - 1;
-            *(int*)ptr = num;
-            if (num == 0)
+            references = references - 1;
+            *(int*)data = references;
+            if (references == 0)
             {
-                free(ptr);
+                free(data);
             }
         }
     }
